@@ -1,0 +1,30 @@
+using UnityEngine;
+
+/// <summary>
+/// Also runs in the editor, so the rays move in edit mode.
+/// </summary>
+[ExecuteInEditMode]
+public class GodRaysScript : MonoBehaviour
+{
+    Transform target;
+    public float xAmplitude;
+    public float yAmplitude;
+    public float xAmplitudeDelta = 1;
+    public float yAmplitudeDelta = 1;
+
+	// Use this for initialization
+	void Start () {
+   	    target = gameObject.transform;
+	}
+	
+	// Update is called once per frame
+	void Update () {
+   	 
+		// The sine terms are added to the current position each frame, not to a saved start point.
+		Vector3 pos = target.position;
+        pos.x += xAmplitude * Mathf.Sin(xAmplitudeDelta * Time.time);
+        pos.y += yAmplitude * Mathf.Sin(yAmplitudeDelta * Time.time);
+
+        target.position = pos;
+	}
+}

@@ -1,0 +1,133 @@
+using System.Collections.Generic;
+using System.IO;
+
+/// <summary>
+/// Loads the System and Dialog sheets and keeps, for each key, only the text in the column for the
+/// current GameManager language.
+/// </summary>
+public class Language
+{
+    private static int numberOfLanguages = 2;
+
+
+    private enum Languages
+    {
+        ENGLISH,
+        NORWEGIAN
+    }
+
+    private static Languages language;
+
+    private static Dictionary<string, string> system;
+    private static Dictionary<string, string> dialog;
+
+    private static Dictionary<string, int> be;
+
+    public static void Init()
+    {
+        system = GetFileContent("System");
+        dialog = GetFileContent("Dialog");
+    }
+
+    private static Dictionary<string, string> GetFileContent(string contentType)
+    {
+        Dictionary<string, string> d = null;
+
+
+        // This path is relative. If the file is not there the dictionary stays null, and every
+        // lookup of that type returns null.
+        string path = "Assets\\Resources\\Language files\\" + contentType + ".csv";
+
+        if (File.Exists(path))
+        {
+            d = new Dictionary<string, string>();
+            // This is lazy: GetLanguageIndex reads the header, and the loop below reads the file
+            // again from the top, so the header row is also added as an entry. Dictionary.Add
+            // throws on a repeated key in column 0.
+            IEnumerable<IList<string>> temp = CSV.FromFile(path, false);
+
+            int index = GetLanguageIndex(temp);
+            int lineNumber = 2;
+
+            foreach (IList<string> content in temp)
+            {
+                // Only rows with a key plus one column per language are kept, which is 3 columns
+                // with two languages; other rows are skipped.
+                if (content.Count == numberOfLanguages + 1)
+                {
+                    string text = content[index];
+
+                    d.Add(content[0], text);
+                }
+                lineNumber++;
+            }
+
+        }
+
+        return d;
+    }
+
+    /// <summary>
+    /// The first row must list language codes. Returns the matching column, or 0 when none matches;
+    /// 0 is the key column, so each key then maps to itself. A file with no rows throws here.
+    /// </summary>
+    private static int GetLanguageIndex(IEnumerable<IList<string>> content)
+    {
+
+        IList<string> lan = null;
+
+        foreach (IList<string> cont in content)
+        {
+            lan = cont;
+            break;
+        }
+
+        for (int i = 0; i < lan.Count; i++)
+        {
+            if (lan[i] == GameManager.Instance.language)
+            {
+                return i;
+            }
+        }
+
+        return 0;
+
+    }
+
+    public static string System(string keyWord)
+    {
+        return GetWord("system", keyWord);
+    }
+
+    public static string Dialog(string keyWord)
+    {
+        return GetWord("dialog", keyWord);
+    }
+
+    /// <summary>
+    /// An unknown type or a missing key returns null.
+    /// </summary>
+    private static string GetWord(string type, string keyWord)
+    {
+        Dictionary<string, string> d = null;
+        switch (type)
+        {
+            case "system":
+                d = system;
+                break;
+            case "dialog":
+                d = dialog;
+                break;
+        }
+
+        if (d != null && d.ContainsKey(keyWord))
+        {
+            return d[keyWord];
+        }
+        else
+        {
+            return null;
+        }
+
+    }
+}

@@ -1,0 +1,216 @@
+// Stand-in for the Unity engine's immediate-mode drawing: GUI, GUILayout, GUIStyle, Gizmos and GL keep what they are given for a driver to read back.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public static class GUI
+	{
+		public static Color color;
+		public static int depth;
+		public static bool changed;
+		static float? sliderValue;
+
+		/// <summary>The last label drawn: its rect, text (null for an image), image, colour and depth.</summary>
+		public static Rect LabelRect { get; private set; }
+		public static string LabelText { get; private set; }
+		public static Texture2D LabelImage { get; private set; }
+		public static Color LabelColor { get; private set; }
+		public static int LabelDepth { get; private set; }
+
+		static GUI()
+		{
+			Engine.Resetting += Reset;
+			Reset();
+		}
+
+		static void Reset()
+		{
+			color = Color.white;
+			depth = 0;
+			changed = false;
+			sliderValue = null;
+			LabelRect = new Rect();
+			LabelText = null;
+			LabelImage = null;
+			LabelColor = Color.clear;
+			LabelDepth = 0;
+			GUILayout.pressed.Clear();
+		}
+
+		static void Label(Rect position, string text, Texture2D image)
+		{
+			LabelRect = position;
+			LabelText = text;
+			LabelImage = image;
+			LabelColor = color;
+			LabelDepth = depth;
+		}
+
+		public static void Label(Rect position, string text)
+		{
+			Label(position, text, null);
+		}
+
+		public static void Label(Rect position, Texture2D image, GUIStyle style)
+		{
+			Label(position, null, image);
+		}
+
+		/// <summary>The driver moves the next slider drawn to this value (as a player's drag would).</summary>
+		public static void SetSlider(float value)
+		{
+			sliderValue = value;
+		}
+
+		public static float HorizontalSlider(Rect position, float value, float leftValue, float rightValue)
+		{
+			if(sliderValue.HasValue)
+			{
+				float moved = Mathf.Clamp(sliderValue.Value, Math.Min(leftValue, rightValue), Math.Max(leftValue, rightValue));
+				sliderValue = null;
+				if(moved != value)
+				{
+					changed = true;
+					return moved;
+				}
+			}
+			return value;
+		}
+	}
+
+	public static class GUILayout
+	{
+		internal static readonly HashSet<string> pressed = new HashSet<string>();
+
+		/// <summary>The driver presses the button with this text: its next Button call returns true, once.</summary>
+		public static void Press(string text)
+		{
+			pressed.Add(text);
+		}
+
+		public static bool Button(string text)
+		{
+			if(pressed.Remove(text))
+			{
+				GUI.changed = true;
+				return true;
+			}
+			return false;
+		}
+
+		public static void Space(float pixels)
+		{
+		}
+	}
+
+	public class GUIStyleState
+	{
+		public Texture2D background;
+		public Color textColor;
+	}
+
+	public class GUIStyle
+	{
+		public GUIStyleState normal = new GUIStyleState();
+	}
+
+	public static class Gizmos
+	{
+		public static Color color = Color.white;
+
+		/// <summary>The last wire cube drawn: centre, size and colour.</summary>
+		public static Vector3 WireCubeCenter { get; private set; }
+		public static Vector3 WireCubeSize { get; private set; }
+		public static Color WireCubeColor { get; private set; }
+
+		public static void DrawWireCube(Vector3 center, Vector3 size)
+		{
+			WireCubeCenter = center;
+			WireCubeSize = size;
+			WireCubeColor = color;
+		}
+	}
+
+	public static class GL
+	{
+		public const int TRIANGLE_STRIP = 5;
+
+		static readonly Stack<bool> saved = new Stack<bool>();
+		static List<Vector3> drawing = new List<Vector3>();
+		static List<UnityEngine.Color> drawingColors = new List<UnityEngine.Color>();
+		static UnityEngine.Color current;
+		static bool ortho;
+		static int mode;
+
+		/// <summary>The last Begin/End block: its mode, vertices with each one's colour, and whether it was drawn after LoadOrtho.</summary>
+		public static int DrawnMode { get; private set; }
+		public static Vector3[] DrawnVertices { get; private set; }
+		public static UnityEngine.Color[] DrawnColors { get; private set; }
+		public static bool DrawnOrtho { get; private set; }
+
+		/// <summary>How many PushMatrix calls wait for their PopMatrix.</summary>
+		public static int MatrixDepth
+		{
+			get { return saved.Count; }
+		}
+
+		static GL()
+		{
+			Engine.Resetting += Reset;
+			Reset();
+		}
+
+		static void Reset()
+		{
+			saved.Clear();
+			ortho = false;
+			current = UnityEngine.Color.white;
+			DrawnMode = 0;
+			DrawnVertices = new Vector3[0];
+			DrawnColors = new UnityEngine.Color[0];
+			DrawnOrtho = false;
+		}
+
+		public static void PushMatrix()
+		{
+			saved.Push(ortho);
+		}
+
+		public static void PopMatrix()
+		{
+			ortho = saved.Pop();
+		}
+
+		public static void LoadOrtho()
+		{
+			ortho = true;
+		}
+
+		public static void Begin(int mode)
+		{
+			GL.mode = mode;
+			drawing = new List<Vector3>();
+			drawingColors = new List<UnityEngine.Color>();
+		}
+
+		public static void Color(UnityEngine.Color c)
+		{
+			current = c;
+		}
+
+		public static void Vertex3(float x, float y, float z)
+		{
+			drawing.Add(new Vector3(x, y, z));
+			drawingColors.Add(current);
+		}
+
+		public static void End()
+		{
+			DrawnMode = mode;
+			DrawnVertices = drawing.ToArray();
+			DrawnColors = drawingColors.ToArray();
+			DrawnOrtho = ortho;
+		}
+	}
+}

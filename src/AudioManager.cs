@@ -130,10 +130,13 @@ public class AudioManager : MonoBehaviour
 	
 	public void MusicVolumeChanged()
 	{
+		musicVolume = GameManager.Instance.MusicVolume;
+		this.music.volume = musicVolume;
 	}
 	
 	public void SoundVolumeChanged()
 	{
+		GameManager.Instance.GetObject<VoiceManager>().audio.volume = GameManager.Instance.VoiceVolume;
 	}
 
 	public void FadeOutMusic()

@@ -36,7 +36,7 @@ public class Language
 
         // This path is relative. If the file is not there the dictionary stays null, and every
         // lookup of that type returns null.
-        string path = "Assets\\Resources\\Language files\\" + contentType + ".csv";
+        string path = "Assets/Resources/Language files/" + contentType + ".csv";
 
         if (File.Exists(path))
         {

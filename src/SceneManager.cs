@@ -81,7 +81,7 @@ public class SceneManager : MonoBehaviour {
 
     public void ToggleVoice()
     {
-        GameManager.Instance.GetObject<AudioManager>().ToggleSound();
+        GameManager.Instance.GetObject<AudioManager>().ToggleVoice();
     }
 		
 	public bool GamePaused

@@ -516,6 +516,7 @@ namespace UnityEngine
 	public class AsyncOperation : YieldInstruction
 	{
 		internal string level;
+		internal int frame;
 
 		public bool isDone { get; internal set; }
 

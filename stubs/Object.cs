@@ -274,11 +274,39 @@ namespace UnityEngine
 				}
 			}
 			Component c = (Component)Activator.CreateInstance(type, true);
+			if(c is MonoBehaviour)
+			{
+				Serialize(c);
+			}
 			c.gameObject = this;
 			components.Add(c);
 			c.Added();
 			Engine.Wake(this);
 			return c;
+		}
+
+		/// <summary>As the engine's serializer does: public strings, arrays and lists of a script are never null.</summary>
+		static void Serialize(Component c)
+		{
+			foreach(FieldInfo f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
+			{
+				if(f.GetValue(c) != null || f.IsInitOnly)
+				{
+					continue;
+				}
+				if(f.FieldType == typeof(string))
+				{
+					f.SetValue(c, string.Empty);
+				}
+				else if(f.FieldType.IsArray)
+				{
+					f.SetValue(c, Array.CreateInstance(f.FieldType.GetElementType(), 0));
+				}
+				else if(f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>))
+				{
+					f.SetValue(c, Activator.CreateInstance(f.FieldType));
+				}
+			}
 		}
 
 		public Component GetComponent(Type type)

@@ -261,18 +261,19 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>The level is loaded at the end of this frame; the operation is then done.</summary>
+		/// <summary>The level is loaded at the end of the next frame (the loading screen shows for one); the operation is then done.</summary>
 		public static AsyncOperation LoadLevelAsync(string name)
 		{
 			pending = new AsyncOperation();
 			pending.level = name;
+			pending.frame = Engine.FrameCount;
 			return pending;
 		}
 
 		internal static void LoadPending()
 		{
 			AsyncOperation op = pending;
-			if(op != null)
+			if(op != null && Engine.FrameCount > op.frame)
 			{
 				pending = null;
 				LoadLevel(op.level);

@@ -1,0 +1,266 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class GameTests : Level
+{
+	const string Table = "KEYNAME,KEYNUMBER,EN,EN_AUDIO,NO,NO_AUDIO\nGnart,1,Hello,g001,Hei,n001\nMilly,1,Hi,m001,Hallo,n002\n";
+
+	static List<IList<string>> Rows(string csv, bool skipHeader = false)
+	{
+		return CSV.FromReader(new StringReader(csv), skipHeader).ToList();
+	}
+
+	[Fact]
+	public void Job01_Settings_SurviveANewGameManager()
+	{
+		Assert.True(GameManager.Instance.SoundOn && GameManager.Instance.VoiceOn);
+		GameManager.Instance.SoundOn = false;
+		GameManager.Instance.SaveSettings();
+		GameManager fresh = new GameManager();
+		Assert.False(fresh.SoundOn);
+		Assert.True(fresh.VoiceOn);
+	}
+
+	[Fact]
+	public void Job02_Registry_GivesTheNewestOfThatExactType()
+	{
+		Assert.Null(GameManager.Instance.GetObject<SceneManager>());
+		Place(Make("first")).AddComponent<SceneManager>();
+		SceneManager second = Place(Make("second")).AddComponent<SceneManager>();
+		Assert.Same(second, GameManager.Instance.GetObject<SceneManager>());
+		Assert.Same(second, GameManager.Instance.GetObject(typeof(SceneManager)));
+		GameManager.Instance.LinkMe(Place(Make("player")).AddComponent<CutScenePlayer>());
+		Assert.Null(GameManager.Instance.GetObject(typeof(CutScenesBase)));
+	}
+
+	[Fact]
+	public void Job03_LevelFlow_GoesThroughThePreloader()
+	{
+		GameObject[] models = new GameObject[11];
+		for(int i = 0; i < models.Length; i++)
+		{
+			models[i] = Engine.Prefab("model" + i);
+		}
+		List<string> built = new List<string>();
+		Engine.LevelLoader = name =>
+		{
+			built.Add(name);
+			if(name == "PreLoader")
+			{
+				GameObject go = Make("preloader");
+				go.AddComponent<Preloader>();
+				go.AddComponent<LoadScreenModel>().loadPrefabs = models;
+				Place(go);
+			}
+		};
+		GameManager.Instance.LoadScene(GameManager.Scenes.Well);
+		Assert.Equal("PreLoader", Application.loadedLevelName);
+		Assert.Equal("Well", GameManager.Instance.SceneToLoad);
+		Frames(1);
+		Assert.NotNull(GameObject.Find("model2(Clone)"));
+		Frames(1);
+		Assert.Equal(new[] { "PreLoader", "Well" }, built);
+		Assert.Null(GameObject.Find("preloader"));
+
+		GameManager.Instance.LoadMenu();
+		Frames(2);
+		Assert.Equal("Menu", Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void Job03_Preloader_CustomSceneLoadsItsOwnTarget()
+	{
+		GameObject go = Make("preloader");
+		Preloader preloader = go.AddComponent<Preloader>();
+		preloader.customScene = true;
+		preloader.sceneToLoad = GameManager.Scenes.Final_Alley;
+		Place(go);
+		Frames(2);
+		Assert.Equal("FinalScene", Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void Job05_TextTable_GivesTheLanguageAndVoiceCells()
+	{
+		GameManager.Instance.language = "NO";
+		GameManager.Instance.SetTextContent(new TextAsset(Table));
+		GameManager.Instance.language = "EN";
+		GameManager.Instance.SetTextContent(new TextAsset(Table.Replace("Hei", "changed")));
+		Assert.Equal("Hei", GameManager.Instance.GetMainText("1", "gnart"));
+		Assert.Equal("n002", GameManager.Instance.GetVoice("1", "milly"));
+		Assert.Equal("", GameManager.Instance.GetMainText("1", "Gnart"));
+		Assert.Equal("", GameManager.Instance.GetMainText("2", "gnart"));
+	}
+
+	[Fact]
+	public void Job06_Csv_ReadsQuotedAndEmptyFieldsAcrossLineEnds()
+	{
+		List<IList<string>> rows = Rows("a,\"b,c\",'it''s'\r\n\r\nx,,\"say \"\"hi\"\"\"\n");
+		Assert.Equal(new[] { "a", "b,c", "it's" }, rows[0]);
+		Assert.Equal(new[] { "x", "", "say \"hi\"" }, rows[1]);
+		Assert.Equal(2, rows.Count);
+		Assert.Equal(new[] { new[] { "2" } }, Rows("h\n2\n", true));
+		using(MemoryStream stream = new MemoryStream(System.Text.Encoding.UTF8.GetBytes("1,2\n")))
+		{
+			Assert.Equal(new[] { "1", "2" }, CSV.FromStream(stream).Single());
+		}
+	}
+
+	[Fact]
+	public void Job07_LanguageSheets_GiveTheCurrentLanguagesColumn()
+	{
+		string folder = Directory.GetCurrentDirectory();
+		Assert.True(File.Exists(Path.Combine(folder, "Assets/Resources/Language files/System.csv")));
+		GameManager.Instance.language = "NO";
+		Language.Init();
+		Assert.Equal("NO", Language.System("KEY"));
+		Assert.Equal("NO", Language.Dialog("KEY"));
+		Assert.Null(Language.System("missing"));
+	}
+
+	static GameObjectActivationTrigger Toggler(GameObject target)
+	{
+		GameObject go = Make("toggler");
+		GameObjectActivationTrigger trigger = go.AddComponent<GameObjectActivationTrigger>();
+		trigger.targets = new[] { target };
+		trigger.comTargets = new Behaviour[0];
+		trigger.toggle = true;
+		trigger.activateOtherTriggers = new BaseTrigger[0];
+		trigger.triggerOtherTriggers = new BaseTrigger[0];
+		trigger.disableOtherTriggers = new BaseTrigger[0];
+		return trigger;
+	}
+
+	[Fact]
+	public void Job15_BaseTrigger_DelayOneShotAndLists()
+	{
+		GameObject lampA = new GameObject("lampA");
+		GameObject lampB = new GameObject("lampB");
+		GameObjectActivationTrigger first = Toggler(lampA);
+		first.delayTime = 1f;
+		first.oneShot = true;
+		GameObjectActivationTrigger other = Toggler(lampB);
+		other.activationType = BaseTrigger.ActivationTypes.OTHER;
+		other.activatedAtStart = false;
+		first.activateOtherTriggers = new BaseTrigger[] { other };
+		first.triggerOtherTriggers = new BaseTrigger[] { other };
+		Place(first.gameObject);
+		Place(other.gameObject);
+		Frames(1);
+		other.OutsideTrigger();
+		Assert.True(lampB.active);
+
+		first.Tap();
+		Seconds(0.9f);
+		Assert.True(lampA.active);
+		Seconds(0.2f);
+		Assert.False(lampA.active);
+		Assert.False(lampB.active);
+		Assert.True(first.IsDisabled());
+		first.Tap();
+		other.Tap();
+		Seconds(2f);
+		Assert.False(lampA.active || lampB.active);
+	}
+
+	[Fact]
+	public void Job15_BaseTrigger_StartupFiresOnceAtStart()
+	{
+		GameObject lamp = new GameObject("lamp");
+		GameObjectActivationTrigger trigger = Toggler(lamp);
+		trigger.activationType = BaseTrigger.ActivationTypes.STARTUP;
+		Place(trigger.gameObject);
+		Frames(1);
+		Assert.False(lamp.active);
+		trigger.Tap();
+		trigger.OutsideTrigger();
+		Assert.False(lamp.active);
+	}
+
+	[Fact]
+	public void Job21_ActivationTrigger_SetsOrTogglesTargets()
+	{
+		GameObject door = new GameObject("door");
+		GameObject hinge = new GameObject("hinge");
+		hinge.transform.parent = door.transform;
+		OpenLink script = door.AddComponent<OpenLink>();
+		GameObjectActivationTrigger trigger = Toggler(door);
+		trigger.toggle = false;
+		trigger.comTargets = new Behaviour[] { script };
+		Place(trigger.gameObject);
+		Frames(1);
+		trigger.Tap();
+		Assert.False(door.active);
+		Assert.True(hinge.active);
+		Assert.False(script.enabled);
+
+		trigger.changeChildren = true;
+		trigger.setTo = true;
+		trigger.Tap();
+		Assert.True(door.active && hinge.active);
+		Assert.False(script.enabled);
+
+		trigger.toggle = true;
+		trigger.Tap();
+		Assert.False(door.active || hinge.active);
+	}
+
+	[Fact]
+	public void Job22_GUIPrefabTrigger_PlacesACopyBesideParent()
+	{
+		GameObject hud = new GameObject("hud");
+		GameObject parent = new GameObject("anchor");
+		parent.transform.parent = hud.transform;
+		parent.transform.position = new Vector3(3f, 4f, 5f);
+		GameObject prefab = Engine.Prefab("popup");
+		GameObject go = Make("trigger");
+		GUIPrefabTrigger trigger = go.AddComponent<GUIPrefabTrigger>();
+		trigger.parent = parent;
+		trigger.prefab = prefab;
+		Place(go);
+		Frames(1);
+		trigger.Tap();
+		GameObject copy = GameObject.Find("popup(Clone)");
+		Assert.Same(hud.transform, copy.transform.parent);
+		Assert.Equal(new Vector3(3f, 4f, 200f), copy.transform.position);
+	}
+
+	[Fact]
+	public void Job26_MethodTrigger_CallsTheNamedMethod()
+	{
+		OpenLink link = new GameObject("link").AddComponent<OpenLink>();
+		link.link = "http://localhost/hogworld";
+		GameObject go = Make("trigger");
+		MethodTrigger trigger = go.AddComponent<MethodTrigger>();
+		trigger.scriptWithMethodToInvoke = link;
+		trigger.methodToInvoke = "OpenExternalLink";
+		Place(go);
+		Frames(1);
+		trigger.Tap();
+		Frames(1);
+		Assert.Equal("http://localhost/hogworld", Application.openedURL);
+	}
+
+	[Fact]
+	public void Job43_Orientation_FollowsLandscapeDevice_AndOpenLink()
+	{
+		Input.SetDeviceOrientation(DeviceOrientation.LandscapeRight);
+		new GameObject("orientation").AddComponent<OrientationManager>();
+		Frames(1);
+		Assert.Equal(ScreenOrientation.LandscapeRight, Screen.orientation);
+		Input.SetDeviceOrientation(DeviceOrientation.Portrait);
+		Frames(1);
+		Assert.Equal(ScreenOrientation.LandscapeRight, Screen.orientation);
+		Input.SetDeviceOrientation(DeviceOrientation.LandscapeLeft);
+		Frames(1);
+		Assert.Equal(ScreenOrientation.LandscapeLeft, Screen.orientation);
+
+		OpenLink link = new GameObject("link").AddComponent<OpenLink>();
+		link.link = string.Empty;
+		link.OpenExternalLink();
+		Assert.Null(Application.openedURL);
+	}
+}

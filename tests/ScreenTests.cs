@@ -28,7 +28,6 @@ public class ScreenTests : Level
 	{
 		T t = new GameObject(name).AddComponent<T>();
 		t.activationType = type;
-		t.activateOtherTriggers = t.triggerOtherTriggers = t.disableOtherTriggers = new BaseTrigger[0];
 		return t;
 	}
 
@@ -149,7 +148,6 @@ public class ScreenTests : Level
 		c.mainText = new TextAsset(Table);
 		c.firstContinueDelay = 1f;
 		c.speakerPrefabs = Enumerable.Repeat(Engine.Prefab("icon").AddComponent<PackedSprite>(), 9).ToArray();
-		c.charactersTalking = new GameObject[0];
 		Place(go);
 		return c;
 	}
@@ -365,7 +363,6 @@ public class ScreenTests : Level
 		CutSceneTrigger opening = Trig<CutSceneTrigger>("opening", BaseTrigger.ActivationTypes.OTHER);
 		opening.hogworldCutScene = Scene(5f);
 		opening.hogworldCutScene.fadeOut = false;
-		opening.triggerAtEndOfCutscene = new BaseTrigger[0];
 		MethodTrigger start = End();
 		GameObject go = Make("menu");
 		MainMenuManager menu = go.AddComponent<MainMenuManager>();
@@ -502,7 +499,6 @@ public class ScreenTests : Level
 		bird.AddComponent<Animation>().AddClip(new AnimationClip("idle", 1f));
 		IdleAnimator idle = bird.AddComponent<IdleAnimator>();
 		idle.defaultAnimationClip = bird.animation["idle"].clip;
-		idle.randomAnimationClips = new AnimationClip[0];
 		Place(bird);
 		GameObject go = new GameObject("intro");
 		CutScenesValleyIntro intro = go.AddComponent<CutScenesValleyIntro>();

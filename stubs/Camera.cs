@@ -7,7 +7,6 @@ namespace UnityEngine
 		public float orthographicSize = 5f;
 		public float fieldOfView = 60f;
 		public float nearClipPlane = 0.3f;
-		public float farClipPlane = 1000f;
 		float? ownAspect;
 
 		/// <summary>Width over height; Screen.width / Screen.height until set.</summary>

@@ -8,12 +8,18 @@ namespace UnityEngine
 	{
 		public static Color color;
 		public static int depth;
-		public static bool changed;
 		static float? sliderValue;
+		static int changedFrame = -1;
 
-		/// <summary>The last label drawn: its rect, text (null for an image), image, colour and depth.</summary>
+		/// <summary>Set by a control that changed this frame; false again in the next frame's GUI pass.</summary>
+		public static bool changed
+		{
+			get { return changedFrame == Time.frameCount; }
+			set { changedFrame = value ? Time.frameCount : -1; }
+		}
+
+		/// <summary>The last label drawn: its rect, image, colour and depth.</summary>
 		public static Rect LabelRect { get; private set; }
-		public static string LabelText { get; private set; }
 		public static Texture2D LabelImage { get; private set; }
 		public static Color LabelColor { get; private set; }
 		public static int LabelDepth { get; private set; }
@@ -31,30 +37,18 @@ namespace UnityEngine
 			changed = false;
 			sliderValue = null;
 			LabelRect = new Rect();
-			LabelText = null;
 			LabelImage = null;
 			LabelColor = Color.clear;
 			LabelDepth = 0;
 			GUILayout.pressed.Clear();
 		}
 
-		static void Label(Rect position, string text, Texture2D image)
+		public static void Label(Rect position, Texture2D image, GUIStyle style)
 		{
 			LabelRect = position;
-			LabelText = text;
 			LabelImage = image;
 			LabelColor = color;
 			LabelDepth = depth;
-		}
-
-		public static void Label(Rect position, string text)
-		{
-			Label(position, text, null);
-		}
-
-		public static void Label(Rect position, Texture2D image, GUIStyle style)
-		{
-			Label(position, null, image);
 		}
 
 		/// <summary>The driver moves the next slider drawn to this value (as a player's drag would).</summary>
@@ -107,7 +101,6 @@ namespace UnityEngine
 	public class GUIStyleState
 	{
 		public Texture2D background;
-		public Color textColor;
 	}
 
 	public class GUIStyle
@@ -117,12 +110,25 @@ namespace UnityEngine
 
 	public static class Gizmos
 	{
-		public static Color color = Color.white;
+		public static Color color;
 
 		/// <summary>The last wire cube drawn: centre, size and colour.</summary>
 		public static Vector3 WireCubeCenter { get; private set; }
 		public static Vector3 WireCubeSize { get; private set; }
 		public static Color WireCubeColor { get; private set; }
+
+		static Gizmos()
+		{
+			Engine.Resetting += Reset;
+			Reset();
+		}
+
+		static void Reset()
+		{
+			color = Color.white;
+			WireCubeCenter = WireCubeSize = Vector3.zero;
+			WireCubeColor = Color.clear;
+		}
 
 		public static void DrawWireCube(Vector3 center, Vector3 size)
 		{

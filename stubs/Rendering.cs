@@ -32,16 +32,6 @@ namespace UnityEngine
 			}
 		}
 
-		public Material sharedMaterial
-		{
-			get { return shared; }
-			set
-			{
-				shared = value;
-				ownCopy = false;
-			}
-		}
-
 		internal override void Copied(Component original)
 		{
 			ownCopy = false;

@@ -283,6 +283,7 @@ public class GnartController : MonoBehaviour
 	public void MoveForward()
 	{
 		forward = true;
+		targetPercentage = 1;
 		StartMoving();
 		PlayFootsteps();
 	}
@@ -290,6 +291,7 @@ public class GnartController : MonoBehaviour
 	public void MoveBackward()
 	{	
 		forward = false;
+		targetPercentage = 0;
 		StartMoving();
 		PlayFootsteps();
 	}

@@ -83,6 +83,50 @@ public class GameTests : Level
 	}
 
 	[Fact]
+	public void Job04_SceneTrigger_FadesThenLoads_AndSceneSelectorResetsInventory()
+	{
+		GameObject cam = new GameObject("camera");
+		cam.tag = "MainCamera";
+		cam.AddComponent<Camera>();
+		CameraFade fade = cam.AddComponent<CameraFade>();
+		fade.fadeIntoScene = false;
+		fade.startAlpha = 0f;
+		SceneTrigger trigger = Place(Make("door")).AddComponent<SceneTrigger>();
+		trigger.sceneToLoad = GameManager.Scenes.Pier;
+		trigger.fadeDurration = 1f;
+		Frames(1);
+		trigger.Tap();
+		Seconds(0.5f);
+		Assert.InRange(GUI.LabelColor.a, 0.4f, 0.6f);
+		Assert.Null(Application.loadedLevelName);
+		Seconds(0.6f);
+		Assert.Equal("PreLoader", Application.loadedLevelName);
+		Assert.Equal("Pier", GameManager.Instance.SceneToLoad);
+
+		InventoryCounter[] counters = new InventoryCounter[3];
+		for(int i = 0; i < 3; i++)
+		{
+			counters[i] = new GameObject("counter").AddComponent<InventoryCounter>();
+			counters[i].counterText = counters[i].gameObject.AddComponent<SpriteText>();
+		}
+		PlayerPrefs.SetInt("creeper", 4);
+		GameObject gui = Make("gui");
+		InventoryManager inventory = gui.AddComponent<InventoryManager>();
+		inventory.plumpetCounter = counters[0];
+		inventory.creeperCounter = counters[1];
+		inventory.specialCounter = counters[2];
+		gui.AddComponent<GUIManager>();
+		Place(gui);
+		Time.timeScale = 0f;
+		SceneSelector selector = new GameObject("map").AddComponent<SceneSelector>();
+		selector.sceneToSelect = GameManager.Scenes.Swamp;
+		selector.Load();
+		Assert.Equal(1f, Time.timeScale);
+		Assert.Equal(0, PlayerPrefs.GetInt("creeper"));
+		Assert.Equal("Swampscene", GameManager.Instance.SceneToLoad);
+	}
+
+	[Fact]
 	public void Job05_TextTable_GivesTheLanguageAndVoiceCells()
 	{
 		GameManager.Instance.language = "NO";
@@ -178,6 +222,34 @@ public class GameTests : Level
 		trigger.Tap();
 		trigger.OutsideTrigger();
 		Assert.False(lamp.active);
+	}
+
+	[Fact]
+	public void Job15_BaseTrigger_TagEnterAndExit()
+	{
+		GameObject lamp = new GameObject("lamp");
+		GameObjectActivationTrigger trigger = Toggler(lamp);
+		trigger.activationType = BaseTrigger.ActivationTypes.TAG;
+		trigger.triggerTag = "Player";
+		trigger.onExit = true;
+		trigger.GetComponent<BoxCollider>().isTrigger = true;
+		Place(trigger.gameObject);
+		GameObject walker = new GameObject("walker");
+		walker.AddComponent<BoxCollider>();
+		walker.transform.position = new Vector3(5f, 0f, 0f);
+		Frames(1);
+		walker.transform.position = Vector3.zero;
+		Frames(1);
+		walker.transform.position = new Vector3(5f, 0f, 0f);
+		Frames(1);
+		Assert.True(lamp.active);
+		walker.tag = "Player";
+		walker.transform.position = Vector3.zero;
+		Frames(1);
+		Assert.False(lamp.active);
+		walker.transform.position = new Vector3(5f, 0f, 0f);
+		Frames(1);
+		Assert.True(lamp.active);
 	}
 
 	[Fact]

@@ -41,14 +41,14 @@ namespace UnityEngine
 		public Vector3 center;
 		public Vector3 size = Vector3.one;
 
-		/// <summary>The distance along the ray to where it enters the box (0 when it starts inside), or -1.</summary>
+		/// <summary>The distance along the ray to where it enters the box, or -1 (as in the engine, a ray that starts inside misses).</summary>
 		internal float Hit(Ray ray, float maxDistance)
 		{
 			Matrix4x4 toLocal = transform.worldToLocalMatrix;
 			Vector3 o = toLocal.MultiplyPoint(ray.origin) - center;
 			Vector3 d = toLocal.MultiplyVector(ray.direction);
-			float near = 0f;
-			float far = maxDistance;
+			float near = float.NegativeInfinity;
+			float far = float.PositiveInfinity;
 			for(int axis = 0; axis < 3; axis++)
 			{
 				float oa = axis == 0 ? o.x : axis == 1 ? o.y : o.z;
@@ -66,12 +66,8 @@ namespace UnityEngine
 				float t2 = (half - oa) / da;
 				near = Math.Max(near, Math.Min(t1, t2));
 				far = Math.Min(far, Math.Max(t1, t2));
-				if(near > far)
-				{
-					return -1f;
-				}
 			}
-			return near;
+			return near >= 0f && near <= far && near <= maxDistance ? near : -1f;
 		}
 
 		internal void WorldBounds(out Vector3 min, out Vector3 max)

@@ -54,8 +54,6 @@ public class EngineSceneTests : Level
 		GameObjectActivationTrigger t = go.AddComponent<GameObjectActivationTrigger>();
 		t.toggle = true;
 		t.targets = new[] { target };
-		t.comTargets = new Behaviour[0];
-		t.activateOtherTriggers = t.triggerOtherTriggers = t.disableOtherTriggers = new BaseTrigger[0];
 		return t;
 	}
 

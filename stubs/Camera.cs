@@ -6,7 +6,7 @@ namespace UnityEngine
 		public bool orthographic;
 		public float orthographicSize = 5f;
 		public float fieldOfView = 60f;
-		public float nearClipPlane = 0.3f;
+		float nearClipPlane = 0.3f;
 		float? ownAspect;
 
 		/// <summary>Width over height; Screen.width / Screen.height until set.</summary>

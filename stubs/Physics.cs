@@ -13,7 +13,6 @@ namespace UnityEngine
 		public PhysicMaterial material
 		{
 			get { return ownMaterial ?? (ownMaterial = new PhysicMaterial()); }
-			set { ownMaterial = value; }
 		}
 
 		internal override void Added()

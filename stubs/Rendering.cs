@@ -101,10 +101,6 @@ namespace UnityEngine
 		{
 			return pixels[y * width + x];
 		}
-
-		public void Apply()
-		{
-		}
 	}
 
 	public class Light : Behaviour

@@ -194,7 +194,15 @@ namespace UnityEngine
 				if(b != null && !b.awoken && !b.destroyed && go.Live)
 				{
 					b.awoken = true;
-					Call(b, "Awake", null, false);
+					try
+					{
+						Call(b, "Awake", null, false);
+					}
+					catch(Exception e)
+					{
+						// As the engine does: an exception in Awake is logged and AddComponent goes on (cartGameMeshHandler.AddMesh relies on it).
+						Debug.LogError(e);
+					}
 				}
 			}
 		}

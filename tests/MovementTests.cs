@@ -76,9 +76,7 @@ public class MovementTests : Level
 	{
 		GameObject go = Make(typeof(T).Name);
 		go.transform.position = at;
-		T t = go.AddComponent<T>();
-		t.activateOtherTriggers = t.triggerOtherTriggers = t.disableOtherTriggers = new BaseTrigger[0];
-		return t;
+		return go.AddComponent<T>();
 	}
 
 	static void Hold(float x)
@@ -399,5 +397,177 @@ public class MovementTests : Level
 		Near(V(4, 0, 4), cart.transform.position);
 		Near(V(0, 0, 1), cart.transform.forward);
 		Assert.False(t.IsDisabled());
+	}
+
+	static GameObject At(string name, Vector3 at)
+	{
+		GameObject go = Place(Make(name));
+		go.transform.position = at;
+		return go;
+	}
+
+	[Fact]
+	public void Job44_Milly_WandersThenGoesToStartAndWaitsAfterTalking()
+	{
+		Path("MillyPath", V(0, 0, 0), V(4, 0, 0));
+		GameObject go = Make("Milly");
+		MillyValley m = go.AddComponent<MillyValley>();
+		Animation a = Clips(m, "walkAnimation", "idleAnimation", "talkAnimation", "wave");
+		m.animationsToRandomize = new[] { a["wave"].clip };
+		m.pathName = "MillyPath";
+		m.millySpeed = 2f;
+		m.lowerRandomWalkTime = m.upperRandomWalkTime = 100f;
+		m.chanceOfAnotherAnimation = -1f;
+		m.waitTime = 1f;
+		m.lookToPoint = At("Point", V(0, 0, -5));
+		m.textToTrigger = Trigger<TextboxTrigger>(V(0, -10, 0));
+		Place(go);
+		Seconds(1f);
+		Near(V(2, 0, 0), go.transform.position);
+		Assert.True(a.IsPlaying("walkAnimation"));
+		Seconds(1.5f);
+		Near(V(4, 0, 0), go.transform.position);
+		Assert.True(a.IsPlaying("wave"));
+		Seconds(1f);
+		Assert.True(a.IsPlaying("walkAnimation") && go.transform.position.x < 3.5f);
+		go.SendMessage("GoToStart");
+		Seconds(3.2f);
+		Near(V(0, 0, 0), go.transform.position);
+		Near(V(0, 0, -1), go.transform.forward);
+		Assert.True(a.IsPlaying("idleAnimation"));
+		go.SendMessage("TalkingFinished");
+		Seconds(1.5f);
+		Assert.True(a.IsPlaying("walkAnimation") && go.transform.position.x > 0.5f);
+	}
+
+	[Fact]
+	public void Job45_MrLump_WalksToANodeAndPlaysARandomClip()
+	{
+		GameObject go = Make("MrLump");
+		MrLump m = go.AddComponent<MrLump>();
+		Animation a = Clips(m, "walkAnimation", "wave");
+		m.animationsToRandomize = new[] { a["wave"].clip };
+		m.nodes = new[] { At("A", V(0, 0, 0)), At("B", V(4, 0, 0)) };
+		m.speed = 2f;
+		m.lowerRandomWalkTime = m.upperRandomWalkTime = 100f;
+		m.chanceOfAnotherAnimation = -1f;
+		Place(go);
+		Seconds(1f);
+		Near(V(2, 0, 0), go.transform.position);
+		Assert.True(a.IsPlaying("walkAnimation"));
+		Seconds(1.5f);
+		Near(V(4, 0, 0), go.transform.position);
+		Near(V(1, 0, 0), go.transform.forward);
+		Assert.True(a.IsPlaying("wave"));
+		Seconds(1.5f);
+		Assert.True(a.IsPlaying("walkAnimation") && go.transform.position.x < 3.5f);
+	}
+
+	[Fact]
+	public void Job46_OldPigMan_WalksTalksOpensTheGateAndMovesGnart()
+	{
+		GnartController g = Gnart(0f);
+		Path("PigPath", V(0, 0, 5), V(4, 0, 5), V(4, 0, 9), V(0, 0, 9), V(0, 0, 5));
+		GameObject go = Make("PigMan");
+		go.transform.position = V(0, 0, 5);
+		OldPigManDock pig = go.AddComponent<OldPigManDock>();
+		Animation a = Clips(pig, "idle", "toothpick", "walking", "talking", "greeting", "looking");
+		pig.pathName = "PigPath";
+		pig.pigSpeed = 2f;
+		pig.gnart = g;
+		pig.openGatePosition = At("Gate", V(2, 0, 1));
+		pig.lookToPosition = At("Screen", V(10, 0, 1));
+		pig.gnartMove = At("GnartMove", V(-2, 0, 0));
+		Place(go);
+		Seconds(1f);
+		Near(V(2, 0, 5), go.transform.position);
+		Near(V(1, 0, 0), go.transform.forward);
+		go.SendMessage("StartTalking");
+		Seconds(1.6f);
+		Near(V(-2, 0, -5).normalized, go.transform.forward);
+		Assert.True(a.IsPlaying("greeting"));
+		Seconds(1f);
+		Assert.True(a.IsPlaying("idle") && a.IsPlaying("talking"));
+		go.SendMessage("FinishedTalking");
+		Assert.False(a.IsPlaying("talking"));
+		pig.OpenGate();
+		Seconds(2.1f);
+		Near(V(2, 0, 1), go.transform.position);
+		Seconds(1.6f);
+		Near(V(1, 0, 0), go.transform.forward);
+		Assert.True(a.IsPlaying("idle"));
+		pig.MoveGnart();
+		Seconds(1.1f);
+		Near(V(-2, 0, 0), g.transform.position);
+	}
+
+	[Fact]
+	public void Job47_Flagger_PausesAndResumesHisTween()
+	{
+		Path("FlagPath", V(0, 0, 0), V(4, 0, 0));
+		GameObject go = Make("Flagger");
+		FlaggerCave f = go.AddComponent<FlaggerCave>();
+		Clips(f, "smile", "blink", "talk", "flying", "look");
+		Place(go);
+		PathTrigger t = Trigger<PathTrigger>(V(0, -10, 0));
+		t.pathsToTravel = new[] { "FlagPath" };
+		t.timeOnPath = 2f;
+		t.targetObject = go;
+		Place(t.gameObject);
+		Frames(1);
+		t.Tap();
+		Seconds(1f);
+		f.FlaggerPause();
+		Seconds(1f);
+		Near(V(2, 0, 0), go.transform.position);
+		f.FlaggerResume();
+		Seconds(1.1f);
+		Near(V(4, 0, 0), go.transform.position);
+	}
+
+	[Fact]
+	public void Job60_CameraEditor_PutsCameraAndTargetOnTheirPaths()
+	{
+		Paths();
+		GameObject target = At("Target", V(0, 0, 0));
+		GameObject cam = Make("Camera");
+		CameraEditorController c = cam.AddComponent<CameraEditorController>();
+		c.target = target;
+		c.attachToPath = true;
+		c.percentage = 0.5f;
+		Place(cam);
+		Frames(2);
+		Near(V(10, 3, -10), cam.transform.position);
+		Near(V(6, 0, 4), target.transform.position);
+		Near(V(-4, -3, 14).normalized, cam.transform.forward);
+	}
+
+	[Fact]
+	public void Job57_CartTrack_AddMeshChainsASegmentWithItsMeshesAndPlanks()
+	{
+		Path("hey", V(0, 0, 0), V(5, -1, 0), V(10, 0, 0));
+		GameObject track = Make("Track");
+		cartGameMeshHandler h = track.AddComponent<cartGameMeshHandler>();
+		GameObject ground = Make("Ground");
+		ground.transform.parent = track.transform;
+		cartGameMeshGenerator first = ground.AddComponent<cartGameMeshGenerator>();
+		first.railPlank1 = h.railPlank1 = Engine.Prefab("Plank1");
+		first.railPlank2 = h.railPlank2 = Engine.Prefab("Plank2");
+		first.railPillarBase = h.railPillarBase = Engine.Prefab("Base");
+		first.railPillarSupport = h.railPillarSupport = Engine.Prefab("Support");
+		first.GenerateMesh();
+		Place(ground);
+		Place(track);
+		Frames(1);
+		h.AddMesh();
+		cartGameMeshGenerator second = first.nextSibling.GetComponent<cartGameMeshGenerator>();
+		Vector3[] v = second.GetComponent<MeshFilter>().mesh.vertices;
+		Assert.Equal(22, v.Length);
+		Near(V(100 / 11f, 0, 0), v[0]);
+		Near(V(100 / 11f, -2, 0), v[1]);
+		Near(V(10, -0.18f, 0), v[2]);
+		Assert.Equal(6, second.transform.Find("plankGroup").childCount);
+		Assert.Equal(-2f, second.transform.Find("Left Track").position.z);
+		Assert.Equal(3f, second.transform.Find("collision").GetComponent<MeshCollider>().sharedMesh.vertices[0].z);
 	}
 }

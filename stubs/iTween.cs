@@ -138,7 +138,7 @@ public class iTween : MonoBehaviour
 
 	internal override void Tick(float dt)
 	{
-		if(paused || done)
+		if(paused || done || !enabled)
 		{
 			return;
 		}
@@ -270,7 +270,11 @@ public class iTween : MonoBehaviour
 	/// <summary>The point at that fraction of the polyline's length (0 and 1 are its ends).</summary>
 	public static Vector3 PointOnPath(Vector3[] path, float percent)
 	{
-		float left = Mathf.Clamp01(percent) * PathLength(path);
+		if(percent >= 1f)
+		{
+			return path[path.Length - 1];
+		}
+		float left = Math.Max(percent, 0f) * PathLength(path);
 		for(int i = 1; i < path.Length; i++)
 		{
 			float span = Vector3.Distance(path[i - 1], path[i]);

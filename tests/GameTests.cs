@@ -137,6 +137,11 @@ public class GameTests : Level
 		Assert.Equal("n002", GameManager.Instance.GetVoice("1", "milly"));
 		Assert.Equal("", GameManager.Instance.GetMainText("1", "Gnart"));
 		Assert.Equal("", GameManager.Instance.GetMainText("2", "gnart"));
+		GameManager unknown = new GameManager();
+		unknown.language = "DE";
+		unknown.SetTextContent(new TextAsset(Table));
+		Assert.Equal("Milly", unknown.GetMainText("1", "milly"));
+		Assert.Equal("Milly", unknown.GetVoice("1", "milly"));
 	}
 
 	[Fact]

@@ -181,6 +181,11 @@ namespace UnityEngine
 			level.Add(go);
 		}
 
+		internal static void Unregister(GameObject go)
+		{
+			level.Remove(go);
+		}
+
 		/// <summary>Runs Awake on each component of a live object that has not had it.</summary>
 		internal static void Wake(GameObject go)
 		{

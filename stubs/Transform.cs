@@ -60,6 +60,10 @@ namespace UnityEngine
 			{
 				Engine.Register(go);
 			}
+			else
+			{
+				Engine.Unregister(go);
+			}
 			foreach(Transform child in go.transform.children)
 			{
 				SetInLevel(child.gameObject, inLevel);

@@ -154,7 +154,7 @@ namespace UnityEngine
 				}
 				return copy;
 			}
-			if(type.IsSerializable && type.Assembly != typeof(object).Assembly)
+			if(type.IsDefined(typeof(SerializableAttribute), false) && type.Assembly != typeof(object).Assembly)
 			{
 				object copy = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
 				map[value] = copy;

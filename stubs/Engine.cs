@@ -494,15 +494,12 @@ namespace UnityEngine
 			level.Remove(go);
 		}
 
-		/// <summary>Ends the objects of the current level (all but those kept on load).</summary>
+		/// <summary>Ends the objects of the current level.</summary>
 		internal static void EndLevel()
 		{
 			foreach(GameObject go in level.ToArray())
 			{
-				if(!go.transform.root.gameObject.keepOnLoad)
-				{
-					MarkDestroyed(go);
-				}
+				MarkDestroyed(go);
 			}
 		}
 	}
@@ -533,9 +530,5 @@ namespace UnityEngine
 
 		public bool isDone { get; internal set; }
 
-		public float progress
-		{
-			get { return isDone ? 1f : 0f; }
-		}
 	}
 }

@@ -39,8 +39,6 @@ namespace UnityEngine
 			set { ownTriangles = (int[])value.Clone(); }
 		}
 
-		/// <summary>The box around the vertices, as of the last RecalculateBounds.</summary>
-		public Bounds bounds { get; private set; }
 
 		public void Clear()
 		{
@@ -71,21 +69,9 @@ namespace UnityEngine
 			ownNormals = sum;
 		}
 
+		/// <summary>The bounds serve culling, which nothing here does: nothing to keep.</summary>
 		public void RecalculateBounds()
 		{
-			if(ownVertices.Length == 0)
-			{
-				bounds = new Bounds();
-				return;
-			}
-			Vector3 min = ownVertices[0];
-			Vector3 max = ownVertices[0];
-			foreach(Vector3 v in ownVertices)
-			{
-				min = new Vector3(Math.Min(min.x, v.x), Math.Min(min.y, v.y), Math.Min(min.z, v.z));
-				max = new Vector3(Math.Max(max.x, v.x), Math.Max(max.y, v.y), Math.Max(max.z, v.z));
-			}
-			bounds = new Bounds((min + max) * 0.5f, max - min);
 		}
 
 		/// <summary>Reorders data for the graphics card: nothing to do here, the mesh stays the same.</summary>
@@ -128,18 +114,6 @@ namespace UnityEngine
 			ownNormals = n;
 			ownUv = uvs;
 			ownTriangles = t;
-		}
-	}
-
-	public struct Bounds
-	{
-		public Vector3 center;
-		public Vector3 size;
-
-		public Bounds(Vector3 center, Vector3 size)
-		{
-			this.center = center;
-			this.size = size;
 		}
 	}
 

@@ -101,15 +101,6 @@ namespace UnityEngine
 			}
 		}
 
-		public static void DontDestroyOnLoad(Object target)
-		{
-			GameObject go = target is Component ? ((Component)target).gameObject : target as GameObject;
-			if(go != null)
-			{
-				go.transform.root.gameObject.keepOnLoad = true;
-			}
-		}
-
 		public static Object FindObjectOfType(Type type)
 		{
 			Object[] all = FindObjectsOfType(type);
@@ -173,7 +164,6 @@ namespace UnityEngine
 	{
 		internal readonly List<Component> components = new List<Component>();
 		internal bool inLevel;
-		internal bool keepOnLoad;
 		bool isActive = true;
 		Transform ownTransform;
 
@@ -186,14 +176,6 @@ namespace UnityEngine
 
 		public GameObject(string name) : this(name, true)
 		{
-		}
-
-		public GameObject(string name, params Type[] components) : this(name, true)
-		{
-			foreach(Type t in components)
-			{
-				AddComponent(t);
-			}
 		}
 
 		internal GameObject(string name, bool inLevel)
@@ -321,18 +303,6 @@ namespace UnityEngine
 			return null;
 		}
 
-		public Component GetComponent(string type)
-		{
-			foreach(Component c in components)
-			{
-				if(c.GetType().Name == type && !c.destroyed)
-				{
-					return c;
-				}
-			}
-			return null;
-		}
-
 		public T GetComponent<T>() where T : Component
 		{
 			return GetComponent(typeof(T)) as T;
@@ -346,19 +316,6 @@ namespace UnityEngine
 				if(c is T && !c.destroyed)
 				{
 					found.Add((T)c);
-				}
-			}
-			return found.ToArray();
-		}
-
-		public Component[] GetComponents(Type type)
-		{
-			List<Component> found = new List<Component>();
-			foreach(Component c in components)
-			{
-				if(type.IsInstanceOfType(c) && !c.destroyed)
-				{
-					found.Add(c);
 				}
 			}
 			return found.ToArray();
@@ -409,11 +366,6 @@ namespace UnityEngine
 			Engine.Send(this, methodName, value, true);
 		}
 
-		public void SendMessage(string methodName, object value, SendMessageOptions options)
-		{
-			Engine.Send(this, methodName, value, true);
-		}
-
 		public static GameObject Find(string name)
 		{
 			foreach(GameObject go in Engine.LevelObjects())
@@ -425,24 +377,6 @@ namespace UnityEngine
 			}
 			return null;
 		}
-
-		public static GameObject FindWithTag(string tag)
-		{
-			foreach(GameObject go in Engine.LevelObjects())
-			{
-				if(go.active && go.tag == tag)
-				{
-					return go;
-				}
-			}
-			return null;
-		}
-	}
-
-	public enum SendMessageOptions
-	{
-		RequireReceiver,
-		DontRequireReceiver
 	}
 
 	public class Component : Object
@@ -483,10 +417,8 @@ namespace UnityEngine
 		public ParticleEmitter particleEmitter { get { return gameObject.particleEmitter; } }
 
 		public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
-		public Component GetComponent(string type) { return gameObject.GetComponent(type); }
 		public T GetComponent<T>() where T : Component { return gameObject.GetComponent<T>(); }
 		public T[] GetComponents<T>() where T : Component { return gameObject.GetComponents<T>(); }
-		public Component[] GetComponents(Type type) { return gameObject.GetComponents(type); }
 		public T[] GetComponentsInChildren<T>() where T : Component { return gameObject.GetComponentsInChildren<T>(); }
 		public T GetComponentInChildren<T>() where T : Component { return gameObject.GetComponentInChildren<T>(); }
 

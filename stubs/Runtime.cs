@@ -11,7 +11,6 @@ namespace UnityEngine
 		public static float deltaTime { get; private set; }
 		public static float time { get; private set; }
 		public static float timeScale = 1f;
-		public static float fixedDeltaTime = 0.02f;
 		public static int frameCount { get; private set; }
 		public static float realtimeSinceStartup { get; private set; }
 
@@ -38,12 +37,7 @@ namespace UnityEngine
 		None,
 		Escape,
 		Menu,
-		Space,
-		Return,
-		LeftArrow,
-		RightArrow,
-		UpArrow,
-		DownArrow
+		Space
 	}
 
 	public enum TouchPhase
@@ -57,7 +51,6 @@ namespace UnityEngine
 
 	public struct Touch
 	{
-		public int fingerId;
 		public Vector2 position;
 		public Vector2 deltaPosition;
 		public TouchPhase phase;
@@ -185,9 +178,7 @@ namespace UnityEngine
 		public static bool GetMouseButton(int button) { return held.Contains("mouse" + button); }
 		public static bool GetMouseButtonDown(int button) { return down.Contains("mouse" + button); }
 		public static bool GetMouseButtonUp(int button) { return up.Contains("mouse" + button); }
-		public static bool GetKey(KeyCode key) { return held.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
-		public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
 		public static bool GetButton(string name) { return held.Contains("button:" + name); }
 		public static bool GetButtonDown(string name) { return down.Contains("button:" + name); }
 		public static bool GetButtonUp(string name) { return up.Contains("button:" + name); }
@@ -312,11 +303,6 @@ namespace UnityEngine
 			ints[key] = value;
 		}
 
-		public static bool HasKey(string key)
-		{
-			return ints.ContainsKey(key);
-		}
-
 		public static void DeleteAll()
 		{
 			ints.Clear();
@@ -367,25 +353,12 @@ namespace UnityEngine
 			Console.WriteLine(message);
 		}
 
-		public static void LogWarning(object message)
-		{
-			Console.WriteLine(message);
-		}
-
 		public static void LogError(object message)
 		{
 			Console.Error.WriteLine(message);
 		}
 
 		public static void DrawLine(Vector3 start, Vector3 end)
-		{
-		}
-
-		public static void DrawLine(Vector3 start, Vector3 end, Color color)
-		{
-		}
-
-		public static void DrawRay(Vector3 start, Vector3 dir)
 		{
 		}
 

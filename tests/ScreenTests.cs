@@ -443,6 +443,9 @@ public class ScreenTests : Level
 		sound.ToggleState();
 		Assert.Equal(1f, AudioListener.volume);
 		Assert.Equal(1, PlayerPrefs.GetInt("sound"));
+		GameManager.Instance.VoiceOn = false;
+		GameManager.Instance.GetObject<SceneManager>().ToggleVoice();
+		Assert.False(am.IsVoiceOn());
 	}
 
 	[Fact]

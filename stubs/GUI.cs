@@ -18,9 +18,8 @@ namespace UnityEngine
 			set { changedFrame = value ? Time.frameCount : -1; }
 		}
 
-		/// <summary>The last label drawn: its rect, image, colour and depth.</summary>
+		/// <summary>The last label drawn: its rect, colour and depth.</summary>
 		public static Rect LabelRect { get; private set; }
-		public static Texture2D LabelImage { get; private set; }
 		public static Color LabelColor { get; private set; }
 		public static int LabelDepth { get; private set; }
 
@@ -37,7 +36,6 @@ namespace UnityEngine
 			changed = false;
 			sliderValue = null;
 			LabelRect = new Rect();
-			LabelImage = null;
 			LabelColor = Color.clear;
 			LabelDepth = 0;
 			GUILayout.pressed.Clear();
@@ -46,7 +44,6 @@ namespace UnityEngine
 		public static void Label(Rect position, Texture2D image, GUIStyle style)
 		{
 			LabelRect = position;
-			LabelImage = image;
 			LabelColor = color;
 			LabelDepth = depth;
 		}
@@ -112,11 +109,6 @@ namespace UnityEngine
 	{
 		public static Color color;
 
-		/// <summary>The last wire cube drawn: centre, size and colour.</summary>
-		public static Vector3 WireCubeCenter { get; private set; }
-		public static Vector3 WireCubeSize { get; private set; }
-		public static Color WireCubeColor { get; private set; }
-
 		static Gizmos()
 		{
 			Engine.Resetting += Reset;
@@ -126,15 +118,10 @@ namespace UnityEngine
 		static void Reset()
 		{
 			color = Color.white;
-			WireCubeCenter = WireCubeSize = Vector3.zero;
-			WireCubeColor = Color.clear;
 		}
 
 		public static void DrawWireCube(Vector3 center, Vector3 size)
 		{
-			WireCubeCenter = center;
-			WireCubeSize = size;
-			WireCubeColor = color;
 		}
 	}
 
@@ -144,15 +131,12 @@ namespace UnityEngine
 
 		static readonly Stack<bool> saved = new Stack<bool>();
 		static List<Vector3> drawing = new List<Vector3>();
-		static List<UnityEngine.Color> drawingColors = new List<UnityEngine.Color>();
-		static UnityEngine.Color current;
 		static bool ortho;
 		static int mode;
 
-		/// <summary>The last Begin/End block: its mode, vertices with each one's colour, and whether it was drawn after LoadOrtho.</summary>
+		/// <summary>The last Begin/End block: its mode, its vertices, and whether it was drawn after LoadOrtho.</summary>
 		public static int DrawnMode { get; private set; }
 		public static Vector3[] DrawnVertices { get; private set; }
-		public static UnityEngine.Color[] DrawnColors { get; private set; }
 		public static bool DrawnOrtho { get; private set; }
 
 		/// <summary>How many PushMatrix calls wait for their PopMatrix.</summary>
@@ -171,10 +155,8 @@ namespace UnityEngine
 		{
 			saved.Clear();
 			ortho = false;
-			current = UnityEngine.Color.white;
 			DrawnMode = 0;
 			DrawnVertices = new Vector3[0];
-			DrawnColors = new UnityEngine.Color[0];
 			DrawnOrtho = false;
 		}
 
@@ -197,25 +179,21 @@ namespace UnityEngine
 		{
 			GL.mode = mode;
 			drawing = new List<Vector3>();
-			drawingColors = new List<UnityEngine.Color>();
 		}
 
 		public static void Color(UnityEngine.Color c)
 		{
-			current = c;
 		}
 
 		public static void Vertex3(float x, float y, float z)
 		{
 			drawing.Add(new Vector3(x, y, z));
-			drawingColors.Add(current);
 		}
 
 		public static void End()
 		{
 			DrawnMode = mode;
 			DrawnVertices = drawing.ToArray();
-			DrawnColors = drawingColors.ToArray();
 			DrawnOrtho = ortho;
 		}
 	}

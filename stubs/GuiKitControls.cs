@@ -134,10 +134,4 @@ public class SimpleSprite : MonoBehaviour
 
 public class PackedSprite : MonoBehaviour
 {
-	public Color Color { get; private set; } = Color.white;
-
-	public void SetColor(Color c)
-	{
-		Color = c;
-	}
 }

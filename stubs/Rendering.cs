@@ -79,8 +79,6 @@ namespace UnityEngine
 
 	public class Texture2D : Object
 	{
-		readonly Color[] pixels;
-
 		public int width { get; private set; }
 		public int height { get; private set; }
 
@@ -88,15 +86,12 @@ namespace UnityEngine
 		{
 			this.width = width;
 			this.height = height;
-			pixels = new Color[width * height];
 			name = "";
 		}
 
 		public void SetPixel(int x, int y, Color color)
 		{
-			pixels[y * width + x] = color;
 		}
-
 	}
 
 	public class Light : Behaviour

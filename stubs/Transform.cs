@@ -177,11 +177,6 @@ namespace UnityEngine
 			return worldToLocalMatrix.MultiplyPoint3x4(point);
 		}
 
-		public void LookAt(Transform target)
-		{
-			LookAt(target.position, Vector3.up);
-		}
-
 		public void LookAt(Vector3 worldPosition)
 		{
 			LookAt(worldPosition, Vector3.up);

@@ -98,11 +98,15 @@ public static class CSV
 
         IList<string> result = new List<string>();
         StringBuilder curValue = new StringBuilder();
+        // Read gives -1 at the end of the input, which is this as a char.
+        const char endOfInput = '\uffff';
+        // A comma was read, so one more field follows even if the row ends here.
+        bool fieldDue = false;
         // c always holds the next unhandled character; each case reads past what it used.
         char c = (char)csv.Read();
 
         //Our line returned
-        while (csv.Peek() != -1)
+        while (c != endOfInput)
         {
             switch (c)
             {
@@ -111,6 +115,7 @@ public static class CSV
                 case ',': //empty value to add
                     result.Add(String.Empty);
                     c = (char)csv.Read();
+                    fieldDue = true;
                     break;
                 case '"':
                 case '\'':
@@ -120,7 +125,7 @@ public static class CSV
                     c = (char)csv.Read();
                     bool inQuotes = true;
 
-                    while (inQuotes && csv.Peek() != -1)
+                    while (inQuotes && c != endOfInput)
                     {
                         if (c == q)
                         {
@@ -139,13 +144,17 @@ public static class CSV
                     result.Add(curValue.ToString());
                     curValue = new StringBuilder();
 
-                    if (c == ',')
+                    fieldDue = c == ',';
+                    if (fieldDue)
                         c = (char)csv.Read();
                     break;
                 case '\n':
                 case '\r':
                     // Only non-empty rows are returned, so the second character of CRLF and blank
                     // lines yield nothing.
+                    if (fieldDue)
+                        result.Add(String.Empty);
+                    fieldDue = false;
                     if (result.Count > 0)
                     {
                         yield return result;
@@ -156,7 +165,7 @@ public static class CSV
                     c = (char)csv.Read();
                     break;
                 default:
-                    while (c != ',' && c != '\r' && c != '\n' && csv.Peek() != -1)
+                    while (c != ',' && c != '\r' && c != '\n' && c != endOfInput)
                     {
                         curValue.Append(c);
                         c = (char)csv.Read();
@@ -164,15 +173,16 @@ public static class CSV
 
                     result.Add(curValue.ToString());
                     curValue = new StringBuilder();
-                    if (c == ',')
+                    fieldDue = c == ',';
+                    if (fieldDue)
                         c = (char)csv.Read();
                     break;
             }
         }
 
         //If our line read ended in an empty value
-        if (curValue.Length > 0)
-            result.Add(curValue.ToString());
+        if (fieldDue)
+            result.Add(String.Empty);
 
         if (result.Count > 0)
             yield return result;

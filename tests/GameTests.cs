@@ -147,27 +147,45 @@ public class GameTests : Level
 	[Fact]
 	public void Job06_Csv_ReadsQuotedAndEmptyFieldsAcrossLineEnds()
 	{
-		List<IList<string>> rows = Rows("a,\"b,c\",'it''s'\r\n\r\nx,,\"say \"\"hi\"\"\"\n");
+		List<IList<string>> rows = Rows("a,\"b,c\",'it''s'\r\n\r\nx,,\"say \"\"hi\"\"\"\ny,z,\n");
 		Assert.Equal(new[] { "a", "b,c", "it's" }, rows[0]);
 		Assert.Equal(new[] { "x", "", "say \"hi\"" }, rows[1]);
-		Assert.Equal(2, rows.Count);
-		Assert.Equal(new[] { new[] { "2" } }, Rows("h\n2\n", true));
-		using(MemoryStream stream = new MemoryStream(System.Text.Encoding.UTF8.GetBytes("1,2\n")))
+		Assert.Equal(new[] { "y", "z", "" }, rows[2]);
+		Assert.Equal(3, rows.Count);
+		Assert.Equal(new[] { new[] { "2", "" } }, Rows("h\n2,", true));
+		using(MemoryStream stream = new MemoryStream(System.Text.Encoding.UTF8.GetBytes("1,23")))
 		{
-			Assert.Equal(new[] { "1", "2" }, CSV.FromStream(stream).Single());
+			Assert.Equal(new[] { "1", "23" }, CSV.FromStream(stream).Single());
 		}
 	}
 
 	[Fact]
 	public void Job07_LanguageSheets_GiveTheCurrentLanguagesColumn()
 	{
-		string folder = Directory.GetCurrentDirectory();
-		Assert.True(File.Exists(Path.Combine(folder, "Assets/Resources/Language files/System.csv")));
-		GameManager.Instance.language = "NO";
-		Language.Init();
-		Assert.Equal("NO", Language.System("KEY"));
-		Assert.Equal("NO", Language.Dialog("KEY"));
-		Assert.Null(Language.System("missing"));
+		string folder = Directory.CreateTempSubdirectory("language").FullName;
+		string sheets = Directory.CreateDirectory(Path.Combine(folder, "Assets/Resources/Language files")).FullName;
+		File.WriteAllText(Path.Combine(sheets, "System.csv"), "KEY,EN,NO\nplay,Play,Spill\nquit,Quit,\n");
+		File.WriteAllText(Path.Combine(sheets, "Dialog.csv"), "KEY,EN,NO\nhello,Hello,Hei\n");
+		string before = Directory.GetCurrentDirectory();
+		Directory.SetCurrentDirectory(folder);
+		try
+		{
+			GameManager.Instance.language = "NO";
+			Language.Init();
+			Assert.Equal("Spill", Language.System("play"));
+			Assert.Equal("", Language.System("quit"));
+			Assert.Equal("Hei", Language.Dialog("hello"));
+			Assert.Null(Language.System("missing"));
+			GameManager.Instance.language = "EN";
+			Language.Init();
+			Assert.Equal("Quit", Language.System("quit"));
+			Assert.Equal("Hello", Language.Dialog("hello"));
+		}
+		finally
+		{
+			Directory.SetCurrentDirectory(before);
+			Directory.Delete(folder, true);
+		}
 	}
 
 	static GameObjectActivationTrigger Toggler(GameObject target)

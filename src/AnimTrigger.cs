@@ -9,8 +9,6 @@ public class AnimTrigger : BaseTrigger {
 
     protected override void Start()
     {
-        base.Start();
-        
         // Names are collected in the Animation's own order. Each Do cross-fades to the next name,
         // one clip per call.
         animationNames = new string[animation.GetClipCount()];
@@ -20,6 +18,8 @@ public class AnimTrigger : BaseTrigger {
             animationNames[i] = state.name;
             ++i;
         }
+
+        base.Start();
     }
 
     protected override void Do()

@@ -142,10 +142,6 @@ public class AnimationTrigger : BaseTrigger
 	/// </summary>
 	protected override void Start()
 	{
-		// For STARTUP triggers base.Start runs Trigger, and so Do, right here, before the
-		// Animation component below has been looked up.
-		base.Start();
-		
 		// Animation state.
 		playAnimation = false;
 		
@@ -193,6 +189,10 @@ public class AnimationTrigger : BaseTrigger
 			// The blendOn animation loops as well.
 			animationTrigger[blendOnAnimation].wrapMode = WrapMode.Loop;
 		}
+		
+		// For STARTUP triggers base.Start runs Trigger, and so Do, right here, once the
+		// Animation component above has been looked up.
+		base.Start();
 	}
 
 	/// <summary>

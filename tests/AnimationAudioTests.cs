@@ -60,6 +60,12 @@ public class AnimationAudioTests : Level
 		t.Tap();
 		Assert.Equal("spin", a.playingClipName);
 		Assert.False(a.IsPlaying("wave"));
+		AnimTrigger startup = Trigger<AnimTrigger>("startup");
+		startup.animation = Anim(startup.gameObject, Clip("open"));
+		startup.activationType = BaseTrigger.ActivationTypes.STARTUP;
+		Place(startup.gameObject);
+		Frames(1);
+		Assert.Equal("open", startup.animation.playingClipName);
 	}
 
 	[Fact]
@@ -86,6 +92,13 @@ public class AnimationAudioTests : Level
 		Assert.False(t.IsDisabled() || InputPaused(im));
 		t.Tap();
 		Assert.Equal("flap", a.playingClipName);
+		AnimationTrigger startup = Trigger<AnimationTrigger>("startup");
+		startup.targetObject = bird;
+		startup.animations = new[] { "peck" };
+		startup.activationType = BaseTrigger.ActivationTypes.STARTUP;
+		Place(startup.gameObject);
+		Frames(1);
+		Assert.Equal("peck", a.playingClipName);
 	}
 
 	[Fact]

@@ -323,6 +323,8 @@ public class InputManager : MonoBehaviour
 			
 			manager.EndCloseUp();
 			
+			GameManager.Instance.GetObject<GUIManager>().disabled = false;
+			
 			SwitchState(InputState.NORMAL);
 		}
 	}

@@ -200,6 +200,7 @@ public class ScreenTests : Level
 		Assert.True(gui.disabled);
 		Tap();
 		Assert.Equal(Mode.BringInBack, panel.lastMode);
+		Assert.False(gui.disabled);
 		look.Tap();
 		Assert.Equal(Mode.BringInForward, panel.lastMode);
 		Input.SetAxis("Jump", 1f);

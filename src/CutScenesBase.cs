@@ -16,7 +16,7 @@ public abstract class CutScenesBase : MonoBehaviour
 	
 	public void PlayNextCutScene()
 	{
-		PlayCutScene(currentCutSceneIndex);
+		PlayCutScene(currentCutSceneIndex + 1);
 	}
 	
 	public void StopCutScene()

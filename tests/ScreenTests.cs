@@ -507,8 +507,8 @@ public class ScreenTests : Level
 		GameObject go = new GameObject("intro");
 		CutScenesValleyIntro intro = go.AddComponent<CutScenesValleyIntro>();
 		intro.birdyIdleAnimator = idle;
-		intro.cutScenes = new[] { go.AddComponent<CutScene>(), go.AddComponent<CutScene>() };
-		intro.cutScenes[0].length = intro.cutScenes[1].length = 5f;
+		intro.cutScenes = new[] { go.AddComponent<CutScene>(), go.AddComponent<CutScene>(), go.AddComponent<CutScene>() };
+		intro.cutScenes[0].length = intro.cutScenes[1].length = intro.cutScenes[2].length = 5f;
 		AnimationEvents events = go.AddComponent<AnimationEvents>();
 		events.cutScenes = intro;
 		events.birdIdleAnimator = idle;
@@ -524,7 +524,8 @@ public class ScreenTests : Level
 		Assert.False(intro.cutScenes[1].isPlaying || events.birdTrigger.IsDisabled());
 		Assert.True(bird.animation.IsPlaying("idle"));
 		intro.PlayNextCutScene();
-		Assert.True(intro.cutScenes[1].isPlaying);
+		Assert.True(intro.cutScenes[2].isPlaying);
+		Assert.False(intro.cutScenes[1].isPlaying);
 
 		GameObject goda = new GameObject("goda");
 		goda.AddComponent<Animation>().AddClip(new AnimationClip("swim", 1f));

@@ -160,6 +160,7 @@ public class GnartController : MonoBehaviour
         characterAnimation[achingTooth.name].weight = 0.25f;
 		
 		StartCoroutine(IdleAnimations());
+		StartCoroutine(BlinkingAnimation());
 	}
 	
 	IEnumerator IdleAnimations()

@@ -246,18 +246,19 @@ public class MovementTests : Level
 		GnartController g = Gnart(0f);
 		Seconds(2f);
 		g.Talk();
-		Assert.False(Overlaid(g, 10f));
+		Assert.False(Overlaid(g, 10f, "lookAround", "achingTooth"));
 		g.StopTalking();
-		Assert.True(Overlaid(g, 10f));
+		Assert.True(Overlaid(g, 10f, "lookAround", "achingTooth"));
+		Assert.True(Overlaid(g, 6f, "blinking"));
 	}
 
-	static bool Overlaid(GnartController g, float seconds)
+	static bool Overlaid(GnartController g, float seconds, params string[] clips)
 	{
 		bool seen = false;
 		for(float t = 0f; t < seconds; t += Frame)
 		{
 			Frames(1);
-			seen |= g.characterAnimation.IsPlaying("lookAround") || g.characterAnimation.IsPlaying("achingTooth");
+			seen |= System.Array.Exists(clips, g.characterAnimation.IsPlaying);
 		}
 		return seen;
 	}

@@ -172,7 +172,7 @@ public class PathTrigger : BaseTrigger
 	/// </summary>
 	private void ResumePath()
 	{
-		iTween.Resume(gameObject);
+		iTween.Resume(targetObject);
 		animating = false;
 	}
 	

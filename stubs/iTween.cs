@@ -156,13 +156,14 @@ public class iTween : MonoBehaviour
 		if(loop == LoopType.none)
 		{
 			End();
-			Callback("oncomplete", null, false);
 		}
 		else
 		{
 			elapsed = time > 0f ? elapsed - time : 0f;
 			back = loop == LoopType.pingPong && !back;
 		}
+		// Called after every cycle, loops included.
+		Callback("oncomplete", null, false);
 	}
 
 	float Eased(float t)

@@ -400,6 +400,37 @@ public class MovementTests : Level
 		Assert.False(t.IsDisabled());
 	}
 
+	[Fact]
+	public void Job29_PathTrigger_PausesALoopingPathAfterEachCycleUntilTapped()
+	{
+		Path("Lift", V(0, 0, 0), V(0, 4, 0));
+		GameObject platform = Place(Make("Platform"));
+		Light light = platform.AddComponent<Light>();
+		LightTrigger end = Trigger<LightTrigger>(V(0, -10, 0));
+		end.activationType = BaseTrigger.ActivationTypes.OTHER;
+		end.lightToAnimate = light;
+		end.animateIntensity = true;
+		end.time = 0.1f;
+		PathTrigger lever = Trigger<PathTrigger>(V(0, -10, 0));
+		lever.pathsToTravel = new[] { "Lift" };
+		lever.speedOnPath = 2f;
+		lever.loopType = iTween.LoopType.loop;
+		lever.onComplete = PathTrigger.PauseType.PAUSE;
+		lever.targetObject = platform;
+		lever.triggerAtEndOfPath = new BaseTrigger[] { end };
+		Place(end.gameObject);
+		Place(lever.gameObject);
+		Frames(1);
+		lever.Tap();
+		Seconds(2.1f);
+		Assert.Equal(0f, light.intensity);
+		Seconds(1f);
+		Near(V(0, 4, 0), platform.transform.position);
+		lever.Tap();
+		Seconds(1f);
+		Assert.InRange(platform.transform.position.y, 1.8f, 2.2f);
+	}
+
 	static GameObject At(string name, Vector3 at)
 	{
 		GameObject go = Place(Make(name));

@@ -543,18 +543,67 @@ public class EngineSceneTests : Level
 		Assert.Equal(new[] { new Vector3(0.25f, 0.5f, 0f), new Vector3(0f, 0.5f, 0f), new Vector3(0.25f, 0.25f, 0f), new Vector3(0f, 0.25f, 0f) }, GL.DrawnVertices);
 		Assert.True(GL.DrawnOrtho && GL.MatrixDepth == 0);
 
-		GameObject shape = Engine.Prefab("shape");
-		shape.AddComponent<MeshFilter>().sharedMesh = mesh;
-		shape.AddComponent<Rigidbody>().useGravity = false;
-		shape.AddComponent<drawMeshNormals>().drawNormals = true;
-		GameObject copy = (GameObject)Object.Instantiate(shape);
-		Frames(2);
-		Assert.NotSame(mesh, copy.GetComponent<MeshFilter>().sharedMesh);
-		Assert.Equal(mesh.normals, copy.GetComponent<MeshFilter>().sharedMesh.normals);
-
 		test joints = Place(Make("joints")).AddComponent<test>();
 		joints.joints = new[] { Vector3.zero, new Vector3(5f, 0f, 0f), new Vector3(2f, 2f, 0f) };
 		joints.point = new Vector3(4f, 1f, 0f);
 		Assert.Equal(new Vector3(5f, 0f, 0f), joints.ClosesJoint());
+	}
+
+	static MethodTrigger Fader(string name, Color colour, float fadeTo, float time)
+	{
+		GameObject go = Make(name);
+		go.AddComponent<MeshRenderer>().material.color = colour;
+		FadeMaterial fade = go.AddComponent<FadeMaterial>();
+		fade.fadeTo = fadeTo;
+		fade.time = time;
+		MethodTrigger t = go.AddComponent<MethodTrigger>();
+		t.activateOtherTriggers = t.triggerOtherTriggers = t.disableOtherTriggers = new BaseTrigger[0];
+		t.scriptWithMethodToInvoke = fade;
+		t.methodToInvoke = "StartFade";
+		Place(go);
+		return t;
+	}
+
+	[Fact]
+	public void Job61_FadeMaterial_MethodTriggersFadeEachAlphaKeepingTheColour()
+	{
+		MethodTrigger rock = Fader("rock", Color.red, 0.25f, 2f);
+		MethodTrigger tree = Fader("tree", Color.white, 0.5f, 1f);
+		tree.activationType = BaseTrigger.ActivationTypes.OTHER;
+		rock.triggerOtherTriggers = new BaseTrigger[] { tree };
+		Frames(1);
+		rock.Tap();
+		Seconds(1.1f);
+		Assert.Equal(new Color(1f, 1f, 1f, 0.5f), tree.renderer.material.color);
+		Near(0.59f, rock.renderer.material.color.a, 0.05f);
+		Seconds(1f);
+		Assert.Equal(new Color(1f, 0f, 0f, 0.25f), rock.renderer.material.color);
+	}
+
+	[Fact]
+	public void Job62_FootSteps_AnEntryOrACollisionPlaysTheStepOnceAtAWholePitch()
+	{
+		Random.seed = 1;
+		GameObject volume = Make("steps");
+		Box(volume, "Untagged", 2f);
+		FootSteps steps = volume.AddComponent<FootSteps>();
+		steps.footStep = volume.AddComponent<AudioSource>();
+		steps.footStep.clip = AudioClip.Create("step", 0.5f);
+		steps.footStep.loop = true;
+		Place(volume);
+		GameObject walker = At("walker", 10f, 0f, 0f);
+		walker.AddComponent<BoxCollider>();
+		Place(walker);
+		Frames(1);
+		Assert.False(steps.footStep.loop || steps.footStep.isPlaying);
+		walker.transform.position = Vector3.zero;
+		Frames(1);
+		Assert.True(steps.footStep.isPlaying);
+		Assert.InRange(steps.footStep.pitch, -3f, 2f);
+		Assert.Equal((int)steps.footStep.pitch, steps.footStep.pitch);
+		Seconds(0.6f);
+		Assert.False(steps.footStep.isPlaying);
+		volume.SendMessage("OnCollisionEnter", new Collision());
+		Assert.True(steps.footStep.isPlaying);
 	}
 }

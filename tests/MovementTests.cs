@@ -364,26 +364,32 @@ public class MovementTests : Level
 		Stays(g, 1f);
 	}
 
+	/// <summary>A PathTrigger that moves target at speed 2; its end trigger dims target's light.</summary>
+	static PathTrigger PathTrig(GameObject target, PathTrigger.PauseType onComplete, params string[] paths)
+	{
+		LightTrigger end = Trigger<LightTrigger>(V(0, -10, 0));
+		end.activationType = BaseTrigger.ActivationTypes.OTHER;
+		end.lightToAnimate = target.AddComponent<Light>();
+		end.animateIntensity = true;
+		end.time = 0.1f;
+		PathTrigger t = Trigger<PathTrigger>(V(0, -10, 0));
+		t.pathsToTravel = paths;
+		t.speedOnPath = 2f;
+		t.onComplete = onComplete;
+		t.targetObject = target;
+		t.triggerAtEndOfPath = new BaseTrigger[] { end };
+		Place(end.gameObject);
+		return t;
+	}
+
 	[Fact]
 	public void Job29_PathTrigger_TravelsItsPathsAndFiresItsTriggers()
 	{
 		Path("P1", V(0, 0, 0), V(4, 0, 0));
 		Path("P2", V(4, 0, 0), V(4, 0, 4));
 		GameObject cart = Place(Make("Cart"));
-		Light light = cart.AddComponent<Light>();
-		LightTrigger end = Trigger<LightTrigger>(V(0, -10, 0));
-		end.activationType = BaseTrigger.ActivationTypes.OTHER;
-		end.lightToAnimate = light;
-		end.animateIntensity = true;
-		end.time = 0.1f;
-		PathTrigger t = Trigger<PathTrigger>(V(0, -10, 0));
-		t.pathsToTravel = new[] { "P1", "P2" };
-		t.speedOnPath = 2f;
+		PathTrigger t = PathTrig(cart, PathTrigger.PauseType.NEXTPATH, "P1", "P2");
 		t.orientToPath = true;
-		t.onComplete = PathTrigger.PauseType.NEXTPATH;
-		t.targetObject = cart;
-		t.triggerAtEndOfPath = new BaseTrigger[] { end };
-		Place(end.gameObject);
 		Place(t.gameObject);
 		Frames(1);
 		t.Tap();
@@ -392,7 +398,7 @@ public class MovementTests : Level
 		Near(V(1, 0, 0), cart.transform.forward);
 		Assert.True(t.IsDisabled());
 		Seconds(2f);
-		Assert.Equal(0f, light.intensity);
+		Assert.Equal(0f, cart.GetComponent<Light>().intensity);
 		Near(V(4, 0, 2), cart.transform.position);
 		Seconds(1.2f);
 		Near(V(4, 0, 4), cart.transform.position);
@@ -405,25 +411,13 @@ public class MovementTests : Level
 	{
 		Path("Lift", V(0, 0, 0), V(0, 4, 0));
 		GameObject platform = Place(Make("Platform"));
-		Light light = platform.AddComponent<Light>();
-		LightTrigger end = Trigger<LightTrigger>(V(0, -10, 0));
-		end.activationType = BaseTrigger.ActivationTypes.OTHER;
-		end.lightToAnimate = light;
-		end.animateIntensity = true;
-		end.time = 0.1f;
-		PathTrigger lever = Trigger<PathTrigger>(V(0, -10, 0));
-		lever.pathsToTravel = new[] { "Lift" };
-		lever.speedOnPath = 2f;
+		PathTrigger lever = PathTrig(platform, PathTrigger.PauseType.PAUSE, "Lift");
 		lever.loopType = iTween.LoopType.loop;
-		lever.onComplete = PathTrigger.PauseType.PAUSE;
-		lever.targetObject = platform;
-		lever.triggerAtEndOfPath = new BaseTrigger[] { end };
-		Place(end.gameObject);
 		Place(lever.gameObject);
 		Frames(1);
 		lever.Tap();
 		Seconds(2.1f);
-		Assert.Equal(0f, light.intensity);
+		Assert.Equal(0f, platform.GetComponent<Light>().intensity);
 		Seconds(1f);
 		Near(V(0, 4, 0), platform.transform.position);
 		lever.Tap();

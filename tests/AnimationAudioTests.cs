@@ -23,9 +23,7 @@ public class AnimationAudioTests : Level
 
 	static T Trigger<T>(string name) where T : BaseTrigger
 	{
-		T t = Make(name).AddComponent<T>();
-		t.activateOtherTriggers = t.triggerOtherTriggers = t.disableOtherTriggers = new BaseTrigger[0];
-		return t;
+		return Make(name).AddComponent<T>();
 	}
 
 	static bool InputPaused(InputManager im)
@@ -50,7 +48,6 @@ public class AnimationAudioTests : Level
 		GameObject go = Make("sign");
 		Animation a = Anim(go, Clip("idle"), Clip("wave"), Clip("spin"));
 		AnimTrigger t = go.AddComponent<AnimTrigger>();
-		t.activateOtherTriggers = t.triggerOtherTriggers = t.disableOtherTriggers = new BaseTrigger[0];
 		t.animation = a;
 		Place(go);
 		Frames(1);

@@ -557,7 +557,6 @@ public class EngineSceneTests : Level
 		fade.fadeTo = fadeTo;
 		fade.time = time;
 		MethodTrigger t = go.AddComponent<MethodTrigger>();
-		t.activateOtherTriggers = t.triggerOtherTriggers = t.disableOtherTriggers = new BaseTrigger[0];
 		t.scriptWithMethodToInvoke = fade;
 		t.methodToInvoke = "StartFade";
 		Place(go);

@@ -193,11 +193,7 @@ public class GameTests : Level
 		GameObject go = Make("toggler");
 		GameObjectActivationTrigger trigger = go.AddComponent<GameObjectActivationTrigger>();
 		trigger.targets = new[] { target };
-		trigger.comTargets = new Behaviour[0];
 		trigger.toggle = true;
-		trigger.activateOtherTriggers = new BaseTrigger[0];
-		trigger.triggerOtherTriggers = new BaseTrigger[0];
-		trigger.disableOtherTriggers = new BaseTrigger[0];
 		return trigger;
 	}
 

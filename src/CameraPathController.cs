@@ -111,7 +111,7 @@ public class CameraPathController : MonoBehaviour {
 				
 					currentPercentage = (currentPercentage + cameraSpeed*Time.deltaTime);
 					
-					currentOffset = (m_GnartController.GetPercentage()-currentPercentage);
+					currentOffset = (currentPercentage-m_GnartController.GetPercentage());
 					// Reaching or passing the player's percentage snaps to it and ends the drag,
 					// so the camera does not overshoot.
 					if(currentPercentage >= m_GnartController.GetPercentage())

@@ -139,7 +139,7 @@ public class InputManager : MonoBehaviour
 			startMousePos = Input.mousePosition;
 		}
 		
-		if(Mathf.Abs(Input.GetAxis("Horizontal")) > 0.5f)
+		if(movingEnabled && Mathf.Abs(Input.GetAxis("Horizontal")) > 0.5f)
 		{
 			horizontalKeyboard = true;
 			SwitchState(InputState.MOVING);
@@ -353,7 +353,7 @@ public class InputManager : MonoBehaviour
 	
 	/// <summary>
 	/// A new press resets the drag origin to offset 0. Holding within 5 pixels of it for
-	/// holdThreshold hands over to walking.
+	/// holdThreshold hands over to walking when moving is enabled.
 	/// </summary>
 	void UpdateDragging()
 	{
@@ -377,7 +377,7 @@ public class InputManager : MonoBehaviour
 			{
 				currentHoldTime += Time.deltaTime;
 				
-				if(currentHoldTime >= holdThreshold)
+				if(movingEnabled && currentHoldTime >= holdThreshold)
 				{
 					cameraController.ForceReturn();
 					SwitchState(InputState.MOVING);

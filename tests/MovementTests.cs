@@ -115,6 +115,9 @@ public class MovementTests : Level
 		Input.SetAxis("Horizontal", 0f);
 		Frames(1);
 		Stays(g, 0.5f);
+		GameManager.Instance.GetObject<InputManager>().movingEnabled = false;
+		Input.SetAxis("Horizontal", 1f);
+		Stays(g, 0.5f);
 	}
 
 	[Fact]
@@ -140,6 +143,21 @@ public class MovementTests : Level
 		Hold(1000f);
 		Seconds(1f);
 		Assert.True(g.GetPercentage() > 0.55f);
+		// Caught again while returning forward from behind, the camera stays behind; holding still with moving off keeps it.
+		Release();
+		Hold(400f);
+		Frames(1);
+		Hold(600f);
+		Frames(3);
+		Release();
+		Seconds(1.6f);
+		GameManager.Instance.GetObject<InputManager>().movingEnabled = false;
+		Hold(600f);
+		Frames(1);
+		float x = cam.position.x;
+		Assert.True(x < 20f * g.GetPercentage() - 0.5f);
+		Seconds(0.5f);
+		Assert.Equal(x, cam.position.x, 3);
 	}
 
 	[Fact]

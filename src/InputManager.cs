@@ -404,7 +404,7 @@ public class InputManager : MonoBehaviour
 		
 		if(endButtonDown)
 		{
-			if(Input.GetMouseButtonUp(0) || Mathf.Abs(Input.GetAxis("Jump")) < 0.5f)
+			if(Input.GetMouseButtonUp(0) || Input.GetButtonUp("Jump"))
 			{
 				HogworldTextboxController manager = GameManager.Instance.GetObject(typeof(HogworldTextboxController)) as HogworldTextboxController;
 				// The close-up ends and the GUI comes back only when NextText returns true.

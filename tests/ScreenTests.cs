@@ -354,6 +354,18 @@ public class ScreenTests : Level
 		Seconds(1f);
 		Assert.True(end.IsDisabled());
 		Assert.Equal(Mode.BringInBack, panel.lastMode);
+		// A manual box in a close-up pages on the release, not the press.
+		t.autoTextbox = false;
+		look.Tap();
+		t.Tap();
+		Seconds(1.1f);
+		box = t.GetComponentInChildren<TextBox>();
+		Input.SetMouseButton(0, true);
+		Frames(1);
+		Assert.Equal("Hei", box.mainText.Text);
+		Input.SetMouseButton(0, false);
+		Frames(1);
+		Assert.Equal("Stikk", box.mainText.Text);
 	}
 
 	[Fact]

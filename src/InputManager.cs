@@ -183,14 +183,16 @@ public class InputManager : MonoBehaviour
 			Ray ray = mainCam.ScreenPointToRay(Input.mousePosition);
 			RaycastHit blockerHit;
 			// With no blocker, triggers are hit up to 10000 units. Otherwise the limit is the
-			// distance from the camera to the blocker's transform, not to the hit point.
+			// distance from the camera to the blocker's hit point.
 			float blockerDist = 10000f;
 			if(Physics.Raycast(ray, out blockerHit, 10000f, blockMask))
 			{
-				blockerDist = Vector3.Distance(blockerHit.transform.position, Camera.mainCamera.transform.position);
+				blockerDist = blockerHit.distance;
 			}
 			
 			RaycastHit[] hitInfo = Physics.RaycastAll(ray, blockerDist,triggerMask);
+			// RaycastAll gives no order, so the hits are walked nearest first.
+			System.Array.Sort(hitInfo, (x, y) => x.distance.CompareTo(y.distance));
 			
 			if(hitInfo.Length != 0)
 			{
@@ -209,7 +211,7 @@ public class InputManager : MonoBehaviour
 					}
 					
 					// Every enabled trigger on the collider is tapped. blockRay stops the loop
-					// only after this collider, so colliders later in the list are skipped.
+					// only after this collider, so farther colliders are skipped.
 					foreach(BaseTrigger trigger in triggerList)
 					{
 						trigger.Tap();

@@ -123,6 +123,8 @@ public class GnartController : MonoBehaviour
 			percentage = pathPosition;
 			
 			PutOnPath(percentage);
+			// PutOnPath rolls pathPosition back on an obstacle.
+			percentage = pathPosition;
 			
 			if(percentage == 0 || percentage == 1)
 			{

@@ -143,14 +143,15 @@ public class CameraFade : MonoBehaviour
 			FadeIn();
 	}
 
-	// Executed once per frame, after Update
+	// Executed for each GUI event, after Update; time and alpha step only on the one repaint event per frame
 	public void OnGUI()
 	{
 		// This total only grows, so the stayBlackForDuration hold delays only fade-ins that start
 		// early in the object's life.
-		savedDeltaTime += Time.deltaTime;
+		if(Event.current.type == EventType.Repaint)
+			savedDeltaTime += Time.deltaTime;
 		
-		if(((fadeDirection == -1 && currentAlpha > targetAlpha && stayBlackForDuration <= savedDeltaTime) || (fadeDirection == 1 && currentAlpha < targetAlpha)))
+		if(Event.current.type == EventType.Repaint && ((fadeDirection == -1 && currentAlpha > targetAlpha && stayBlackForDuration <= savedDeltaTime) || (fadeDirection == 1 && currentAlpha < targetAlpha)))
 		{
 			// Each step scales with frame time: a difference of 1, a duration of 2 and a 0.02 s
 			// frame change alpha by 0.01.

@@ -112,6 +112,9 @@ namespace UnityEngine
 				}
 			}
 			Broadcast("LateUpdate");
+			Event.current.type = EventType.Layout;
+			Broadcast("OnGUI");
+			Event.current.type = EventType.Repaint;
 			Broadcast("OnGUI");
 			Broadcast("OnRenderObject");
 			inFrame = false;

@@ -70,6 +70,19 @@ namespace UnityEngine
 		}
 	}
 
+	public enum EventType
+	{
+		Repaint,
+		Layout
+	}
+
+	/// <summary>The GUI event OnGUI is handling: the engine sends a Layout and then a Repaint event each frame.</summary>
+	public class Event
+	{
+		public static Event current = new Event();
+		public EventType type;
+	}
+
 	public static class GUILayout
 	{
 		internal static readonly HashSet<string> pressed = new HashSet<string>();

@@ -109,6 +109,7 @@ public class MillyValley : MonoBehaviour
 	
 	void StartRandomStuff()
 	{
+		SwitchState(MillyState.RANDOMSTUFF);
 		currentTime = 0;
 		
 		int animationIndexToPlay = Random.Range(0, animationsToRandomize.Length);

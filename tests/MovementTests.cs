@@ -460,7 +460,7 @@ public class MovementTests : Level
 		m.animationsToRandomize = new[] { a["wave"].clip };
 		m.pathName = "MillyPath";
 		m.millySpeed = 2f;
-		m.lowerRandomWalkTime = m.upperRandomWalkTime = 100f;
+		m.lowerRandomWalkTime = m.upperRandomWalkTime = 2.5f;
 		m.chanceOfAnotherAnimation = -1f;
 		m.waitTime = 1f;
 		m.lookToPoint = At("Point", V(0, 0, -5));
@@ -482,6 +482,8 @@ public class MovementTests : Level
 		go.SendMessage("TalkingFinished");
 		Seconds(1.5f);
 		Assert.True(a.IsPlaying("walkAnimation") && go.transform.position.x > 0.5f);
+		Seconds(1f);
+		Assert.True(a.IsPlaying("walkAnimation") && go.transform.position.x > 2.5f);
 	}
 
 	[Fact]

@@ -125,7 +125,7 @@ public class OldPigManDock : MonoBehaviour
 		animation.Stop(looking.name);
 		animation.CrossFade(greeting.name);
 		
-		StartCoroutine(GreetingFinished(greeting.length));
+		StartCoroutine("GreetingFinished", greeting.length);
 
 	}
 	
@@ -141,8 +141,8 @@ public class OldPigManDock : MonoBehaviour
 	
 	void FinishedTalking()
 	{
-		// With no arguments this stops every iTween in the scene, not only this object's.
-		iTween.Stop();
+		// Stops only this object's tweens, and the greeting coroutine, started by name.
+		iTween.Stop(gameObject);
 		StopCoroutine("GreetingFinished");
 		animation.Stop(talking.name);
 		SwitchState(PigManStates.IDLE);

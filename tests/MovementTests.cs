@@ -534,11 +534,13 @@ public class MovementTests : Level
 		Assert.True(a.IsPlaying("greeting"));
 		Seconds(1f);
 		Assert.True(a.IsPlaying("idle") && a.IsPlaying("talking"));
+		pig.MoveGnart();
 		go.SendMessage("FinishedTalking");
 		Assert.False(a.IsPlaying("talking"));
 		pig.OpenGate();
 		Seconds(2.1f);
 		Near(V(2, 0, 1), go.transform.position);
+		Near(V(-2, 0, 0), g.transform.position);
 		Seconds(1.6f);
 		Near(V(1, 0, 0), go.transform.forward);
 		Assert.True(a.IsPlaying("idle"));

@@ -41,7 +41,8 @@ public class TextBox : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
         panel = GetComponent<UIPanel>();
-        panel.StartTransition(UIPanel.SHOW_MODE.FROM_CURRENT);
+        if (panel != null)
+            panel.StartTransition(UIPanel.SHOW_MODE.FROM_CURRENT);
 
 		controller = GameManager.Instance.GetObject<HogworldTextboxController>();
 	}
@@ -252,7 +253,7 @@ public class TextBox : MonoBehaviour {
 	{
 		if(speakerIcon != null)
 		{
-			Destroy(speakerIcon);
+			Destroy(speakerIcon.gameObject);
 		}
 		
 		if(ps != null)

@@ -145,6 +145,7 @@ public class EngineSceneTests : Level
 		TextBox bare = plain.CreateTextbox(348, 0, 348, 174);
 		Assert.Equal(new Rect(10f, 0f, 10f, 5f), bare.GetArea());
 		Assert.Null(bare.GetComponent<MeshFilter>());
+		Frames(1);
 	}
 
 	[Fact]

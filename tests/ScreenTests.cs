@@ -316,6 +316,7 @@ public class ScreenTests : Level
 		Assert.Equal("HEDGEHOG", box.iconName.Text);
 		Assert.Equal("Prickly", box.mainText.Text);
 		Assert.Equal(TextBox.Direction.Right, box.currentDirection);
+		Assert.Equal(1, box.textIconPosition.transform.childCount);
 		Tap();
 		Assert.Equal("The end", box.mainText.Text);
 		Assert.False(box.textIconPosition.active);

@@ -20,9 +20,9 @@ public class GodaController : MonoBehaviour {
 		if(Input.GetMouseButton(0))
 		{
 			
-			// The object's own z is passed as the depth argument for the screen-to-world
-			// conversion.
-			Vector3 screenPosition = Camera.mainCamera.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Input.mousePosition.y, transform.position.z ));
+			// The object's distance in z from the camera is passed as the depth argument for the
+			// screen-to-world conversion, so the target stays in the object's plane.
+			Vector3 screenPosition = Camera.mainCamera.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Input.mousePosition.y, transform.position.z - Camera.mainCamera.transform.position.z ));
 			// A Lerp factor of deltaTime closes about 1/60 of the gap per frame at 60 fps, so the
 			// character trails the pointer.
 			transform.position = Vector3.Lerp(transform.position,  screenPosition, Time.deltaTime);

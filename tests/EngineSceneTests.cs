@@ -315,6 +315,9 @@ public class EngineSceneTests : Level
 		Assert.False(jelly.gameObject.active);
 		Assert.Equal("1", gc.jellyCounterText.Text);
 		Assert.True(voice.isPlaying && voice.clip == blub);
+		Camera.main.transform.position = new Vector3(0f, 0f, -5f);
+		Seconds(1f);
+		Near(10f, goda.transform.position.z);
 	}
 
 	[Fact]

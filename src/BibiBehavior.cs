@@ -43,10 +43,10 @@ public class BibiBehavior : MonoBehaviour
 		// The offset is in Gnart's local space, so it turns with him.
 		Vector3 tempDesieredPosition = gnartRigidbody.transform.position + gnartRigidbody.transform.TransformDirection(bibiOffset);
         
-		// The bob is added to the current position, not the target, so part of each step's offset
-		// carries into the next.
-		currentPos.y += this.currentAmplitude * Mathf.Sin( (Time.time * this.deltaAmplitude));
-		currentPos.x += this.currentXAmplitude * Mathf.Sin( (Time.time * this.deltaXAmplitude));
+		// The bob is added to the target, not the current position, so no step's offset carries
+		// into the next and the swing stays within the amplitude.
+		tempDesieredPosition.y += this.currentAmplitude * Mathf.Sin( (Time.time * this.deltaAmplitude));
+		tempDesieredPosition.x += this.currentXAmplitude * Mathf.Sin( (Time.time * this.deltaXAmplitude));
 		
 		// rotate Bibi
 		transform.LookAt(new Vector3(gnartRigidbody.transform.position.x, tempDesieredPosition.y, gnartRigidbody.transform.position.z));

@@ -14,7 +14,7 @@ public class FollowTarget : MonoBehaviour
 		// The offset is in the target's local space, so it turns with the target.
 		goalPos = followTransform.position + followTransform.TransformDirection(offset);
 		transform.position = Vector3.Lerp(transform.position, goalPos, Time.deltaTime  * moveSpeed);
-		// Rotation eases by the moveSpeed factor, the same as position.
-		transform.rotation = Quaternion.Lerp(transform.rotation, followTransform.rotation, Time.deltaTime * moveSpeed);
+		// Rotation eases by the turnSpeed factor.
+		transform.rotation = Quaternion.Lerp(transform.rotation, followTransform.rotation, Time.deltaTime * turnSpeed);
 	}
 }

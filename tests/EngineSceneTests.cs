@@ -256,6 +256,7 @@ public class EngineSceneTests : Level
 		};
 		Seconds(3f);
 		float idle = sway();
+		Assert.True(idle < bibi.idleAmplitude);
 		body.velocity = new Vector3(1f, 0f, 0f);
 		Seconds(1f);
 		Assert.True(sway() < idle * 0.7f);
@@ -265,7 +266,7 @@ public class EngineSceneTests : Level
 		target.transform.rotation = Quaternion.Euler(0f, 0f, 90f);
 		FollowTarget follow = Make("follower").AddComponent<FollowTarget>();
 		follow.followTransform = target.transform;
-		follow.moveSpeed = 3f;
+		follow.moveSpeed = follow.turnSpeed = 3f;
 		Place(follow.gameObject);
 		Frames(1);
 		Near(0.15f, follow.transform.position.x);

@@ -173,8 +173,8 @@ public class HogworldTextboxController : TextboxController
 
     void SetTalkAnimation(string speaker)
     {
-        // currentSpeaker is stored lower-cased, while this comparison is case-sensitive.
-        if (speaker != currentSpeaker)
+        // currentSpeaker is stored lower-cased, so the name is compared lower-cased.
+        if (speaker.ToLower() != currentSpeaker)
         {
             StopTalking();
 

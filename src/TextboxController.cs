@@ -308,6 +308,8 @@ public class TextboxController : MonoBehaviour {
 		}
 		
 		newMesh.CombineMeshes(combine);
+		for(int i = 0; i < partsOfImage; i++)
+			Destroy(combine[i].mesh);
 
         gameObj.GetComponent<MeshFilter>().mesh = newMesh;
 		gameObj.renderer.enabled = true;

@@ -10,7 +10,7 @@ public class AnimTrigger : BaseTrigger {
     protected override void Start()
     {
         // Names are collected in the Animation's own order. Each Do cross-fades to the next name,
-        // one clip per call.
+        // one clip per call, and after the last name starts again at the first.
         animationNames = new string[animation.GetClipCount()];
         int i = 0;
         foreach (AnimationState state in animation)
@@ -25,6 +25,6 @@ public class AnimTrigger : BaseTrigger {
     protected override void Do()
     {
         animation.CrossFade(animationNames[currentAnimation], 0.2f);
-        ++currentAnimation;
+        currentAnimation = (currentAnimation + 1) % animationNames.Length;
     }
 }

@@ -57,6 +57,8 @@ public class AnimationAudioTests : Level
 		t.Tap();
 		Assert.Equal("spin", a.playingClipName);
 		Assert.False(a.IsPlaying("wave"));
+		t.Tap();
+		Assert.Equal("idle", a.playingClipName);
 		AnimTrigger startup = Trigger<AnimTrigger>("startup");
 		startup.animation = Anim(startup.gameObject, Clip("open"));
 		startup.activationType = BaseTrigger.ActivationTypes.STARTUP;

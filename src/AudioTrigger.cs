@@ -156,7 +156,7 @@ public class AudioTrigger : BaseTrigger
 		
 		if(disableWhilePlaying)
 		{
-			// Re-enabled after the clip's length in seconds.
+			// Re-enabled after the clip's length in seconds, unless oneShot.
 			StartCoroutine(DelayAudio(audio.clip.length));
 		}
 	}
@@ -165,7 +165,7 @@ public class AudioTrigger : BaseTrigger
 	{
 		yield return new WaitForSeconds(delayTime);
 		
-		Activate();
+		if(!oneShot) { Activate(); }
 	}
 	
 	/// <summary>

@@ -185,6 +185,10 @@ public class AnimationAudioTests : Level
 		Assert.True(t.audio.isPlaying && t.IsDisabled());
 		Seconds(0.6f);
 		Assert.False(t.audio.isPlaying || t.IsDisabled());
+		t.oneShot = true;
+		t.Tap();
+		Seconds(0.6f);
+		Assert.True(t.IsDisabled());
 		Directory.Delete(root, true);
 	}
 

@@ -70,7 +70,8 @@ public class AnimationTrigger : BaseTrigger
 	
 	/// <summary>
 	/// The clip the PlayAnimation loop cross-fades to next. RandomAnimation or NextAnimation sets
-	/// it, and during a pause it holds previousAnimClip.
+	/// it, and during a pause it holds previousAnimClip. In blend mode BlendAllPlay sets it to the
+	/// blendOnAnimation clip.
 	/// </summary>
 	private AnimationClip currentAnimClip;
 	
@@ -207,6 +208,7 @@ public class AnimationTrigger : BaseTrigger
 		
 		// the wrapMode is controlled by this animation
 		animationTrigger.Play(blendOnAnimation);
+		currentAnimClip = animationTrigger[blendOnAnimation].clip;
 	}
 	#endregion
 	
@@ -415,7 +417,8 @@ public class AnimationTrigger : BaseTrigger
 		
 		if(disableWhilePlaying)
 		{
-			// Re-enabled after the length of the first clip chosen, not of the whole sequence.
+			// Re-enabled after the length of the first clip chosen (in blend mode the blendOnAnimation
+			// clip), not of the whole sequence.
 			StartCoroutine(DelayActivate(currentAnimClip.length));
 		}
 	}

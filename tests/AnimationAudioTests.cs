@@ -138,7 +138,7 @@ public class AnimationAudioTests : Level
 		AnimationTrigger all = Trigger<AnimationTrigger>("all");
 		all.targetObject = door;
 		all.animations = new[] { "rattle" };
-		all.blendAll = true;
+		all.blendAll = all.disableWhilePlaying = true;
 		all.blendOnAnimation = "open";
 		Place(all.gameObject);
 		Frames(1);
@@ -147,6 +147,7 @@ public class AnimationAudioTests : Level
 		Seconds(3f);
 		Assert.True(a.IsPlaying("open") && a.IsPlaying("rattle"));
 		Assert.Equal(AnimationBlendMode.Additive, a["rattle"].blendMode);
+		Assert.False(all.IsDisabled());
 	}
 
 	static void Wav(string path, int rate, short channels, short bits, int frames)

@@ -286,7 +286,7 @@ public class AnimationTrigger : BaseTrigger
 				NextAnimation();
 			}
 			
-			StartCoroutine(PlayAnimation());
+			StartCoroutine("PlayAnimation");
 		}
 	}
 	
@@ -438,8 +438,9 @@ public class AnimationTrigger : BaseTrigger
 	/// </summary>
 	public void StopAnimations()
 	{
-		// Stop coroutines
-		StopAllCoroutines();
+		// Stop the sequence; a pending EndOfAnimation or DelayActivate still releases the input and
+		// re-enables the trigger.
+		StopCoroutine("PlayAnimation");
 	
 		if(revertToDefault)
 		{

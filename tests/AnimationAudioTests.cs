@@ -91,6 +91,9 @@ public class AnimationAudioTests : Level
 		Assert.False(t.IsDisabled() || InputPaused(im));
 		t.Tap();
 		Assert.Equal("flap", a.playingClipName);
+		t.StopAnimations();
+		Seconds(0.6f);
+		Assert.False(t.IsDisabled() || InputPaused(im));
 		AnimationTrigger startup = Trigger<AnimationTrigger>("startup");
 		startup.targetObject = bird;
 		startup.animations = new[] { "peck" };

@@ -418,7 +418,7 @@ public class AnimationTrigger : BaseTrigger
 		if(disableWhilePlaying)
 		{
 			// Re-enabled after the length of the first clip chosen (in blend mode the blendOnAnimation
-			// clip), not of the whole sequence.
+			// clip), not of the whole sequence, unless oneShot.
 			StartCoroutine(DelayActivate(currentAnimClip.length));
 		}
 	}
@@ -427,7 +427,7 @@ public class AnimationTrigger : BaseTrigger
 	{
 		yield return new WaitForSeconds(time);
 		
-		Activate();
+		if(!oneShot) { Activate(); }
 	}
 	#endregion
 	

@@ -98,9 +98,12 @@ public class AnimationAudioTests : Level
 		startup.targetObject = bird;
 		startup.animations = new[] { "peck" };
 		startup.activationType = BaseTrigger.ActivationTypes.STARTUP;
+		startup.oneShot = startup.disableWhilePlaying = true;
 		Place(startup.gameObject);
 		Frames(1);
 		Assert.Equal("peck", a.playingClipName);
+		Seconds(1.1f);
+		Assert.True(startup.IsDisabled());
 	}
 
 	[Fact]

@@ -11,16 +11,15 @@ public class FootSteps : MonoBehaviour {
 	
 	void OnTriggerEnter (Collider other) {
 		footStep.Stop();
-		// The int overload returns -3 to 2, so the pitch is a whole number and can be zero or
-		// negative.
-		footStep.pitch = Random.Range(-3, 3);
+		// A pitch between 0.8 and 1.2, as Gnart's own steps, so repeated steps do not sound identical.
+		footStep.pitch = Random.Range(0.8f, 1.2f);
 		footStep.Play();
 		
 	}
 	
 	void OnCollisionEnter() {
 		footStep.Stop();
-		footStep.pitch = Random.Range(-3, 3);
+		footStep.pitch = Random.Range(0.8f, 1.2f);
 		footStep.Play();
 	}
 }

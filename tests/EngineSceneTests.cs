@@ -585,7 +585,7 @@ public class EngineSceneTests : Level
 	}
 
 	[Fact]
-	public void Job62_FootSteps_AnEntryOrACollisionPlaysTheStepOnceAtAWholePitch()
+	public void Job62_FootSteps_AnEntryOrACollisionPlaysTheStepOnceAtAForwardPitch()
 	{
 		Random.seed = 1;
 		GameObject volume = Make("steps");
@@ -603,11 +603,11 @@ public class EngineSceneTests : Level
 		walker.transform.position = Vector3.zero;
 		Frames(1);
 		Assert.True(steps.footStep.isPlaying);
-		Assert.InRange(steps.footStep.pitch, -3f, 2f);
-		Assert.Equal((int)steps.footStep.pitch, steps.footStep.pitch);
+		Assert.InRange(steps.footStep.pitch, 0.8f, 1.2f);
 		Seconds(0.6f);
 		Assert.False(steps.footStep.isPlaying);
 		volume.SendMessage("OnCollisionEnter", new Collision());
 		Assert.True(steps.footStep.isPlaying);
+		Assert.InRange(steps.footStep.pitch, 0.8f, 1.2f);
 	}
 }

@@ -173,7 +173,7 @@ public class PathTrigger : BaseTrigger
 	private void ResumePath()
 	{
 		iTween.Resume(targetObject);
-		animating = false;
+		animating = true;
 	}
 	
 	/// <summary>

@@ -441,6 +441,18 @@ public class MovementTests : Level
 		lever.Tap();
 		Seconds(1f);
 		Assert.InRange(platform.transform.position.y, 1.8f, 2.2f);
+		GameObject fan = Place(Make("Fan"));
+		PathTrigger spin = PathTrig(fan, PathTrigger.PauseType.CONTINUE, "Lift");
+		spin.loopType = iTween.LoopType.loop;
+		Place(spin.gameObject);
+		Frames(1);
+		spin.Tap();
+		Seconds(2.5f);
+		spin.Tap();
+		Seconds(2.5f);
+		spin.Tap();
+		Seconds(0.5f);
+		Assert.InRange(fan.transform.position.y, 2.8f, 3.2f);
 	}
 
 	static GameObject At(string name, Vector3 at)

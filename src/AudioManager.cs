@@ -30,6 +30,9 @@ public class AudioManager : MonoBehaviour
 	private float ambientVolume;
 	private float cutSceneVolume;
 	
+	// FadeOutMusic sets it and Resume clears it; FadeAudio ends a fade-out once it is cleared.
+	private bool fadingOut;
+	
 	void Awake () 
 	{
 		GameManager.Instance.LinkMe (this);
@@ -141,6 +144,7 @@ public class AudioManager : MonoBehaviour
 
 	public void FadeOutMusic()
 	{
+		fadingOut = true;
 		if(pauseAmbientOnCutScene)
 		{
 			StartCoroutine(FadeAudio(2, Fade.Out, ambientVolume, ambient));
@@ -165,6 +169,7 @@ public class AudioManager : MonoBehaviour
 	{
 		// Sources faded out by FadeOutMusic end paused, so each one is restarted with Play before
 		// it fades back in.
+		fadingOut = false;
 		cutScene.Stop ();
 		if(pauseAmbientOnCutScene)
 		{
@@ -205,6 +210,12 @@ public class AudioManager : MonoBehaviour
         
 		while (i <= 1.0f) 
         {
+			// A fade-out stops once Resume has run, so it neither fights the fade-in nor pauses
+			// the source.
+			if(fadeType == Fade.Out && !fadingOut)
+			{
+				yield break;
+			}
             i += step * Time.deltaTime;
 			source.volume = Mathf.Lerp(start, end, i);
 			yield return new WaitForSeconds(step * Time.deltaTime);

@@ -56,6 +56,12 @@ public class GapTests : Level
 		Assert.False(audio.cutScene.isPlaying);
 		Assert.True(audio.music.isPlaying);
 		Assert.Equal(0.3f, audio.music.volume, 2);
+		audio.FadeOutMusic();
+		Seconds(1f);
+		audio.Resume();
+		Seconds(2.2f);
+		Assert.True(audio.music.isPlaying && audio.ambient.isPlaying);
+		Assert.Equal(0.3f, audio.music.volume, 2);
 
 		audio.PlayMusic(theme);
 		audio.PlayClip(theme, true);

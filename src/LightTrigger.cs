@@ -67,11 +67,13 @@ public class LightTrigger : BaseTrigger
     {
         if (animateColor)
         {
+            colorComplete = false;
             AnimateColor();
         }
 
         if (animateIntensity)
         {
+            intensityComplete = false;
             AnimateIntensity();
         }
     }

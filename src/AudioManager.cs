@@ -221,9 +221,9 @@ public class AudioManager : MonoBehaviour
 			yield return new WaitForSeconds(step * Time.deltaTime);
         }
 		
-		// Fade-outs leave the source paused. Fade-ins never call Play, so the caller must start
-		// the source.
-		if(end == 0.0f)
+		// Fade-outs leave the source paused, unless Resume came during their last step. Fade-ins
+		// never call Play, so the caller must start the source.
+		if(end == 0.0f && (fadingOut || fadeType == Fade.In))
 		{
 			source.Pause();
 		}

@@ -14,7 +14,7 @@ public class BuoyBobbingScript : MonoBehaviour {
 			// Without a marker, the centre of mass sits two units below the body's origin.
 			target.centerOfMass = new Vector3(0,-2,0);
 		} else 
-			target.centerOfMass = centerOfmass.position;
+			target.centerOfMass = target.transform.InverseTransformPoint(centerOfmass.position);
 	}
 	
 	// Update is called once per frame

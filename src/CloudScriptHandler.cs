@@ -47,7 +47,9 @@ public class CloudScriptHandler : MonoBehaviour {
 		
 		spawnTimer += Time.deltaTime;
 		
-		// Ensures there is a newest cloud for the check below to read.
+		// Ensures there is a live newest cloud for the check below to read; once the newest has
+		// died after its lifeTime, the list starts over.
+		if(children.Count > 0 && (GameObject)children[children.Count - 1] == null) children.Clear();
 		if(children.Count == 0)
 		{
 			CreateNewCloud();
@@ -70,9 +72,11 @@ public class CloudScriptHandler : MonoBehaviour {
 		if(listOfClouds.Length > 0)
 		{
 			
+			// A single prefab has nothing to alternate with, so its last pick is forgotten.
+			if(listOfClouds.Length == 1) lastRand = -1;
 			int temp = lastRand;
 			// Rerolls until the index differs from the previous pick, so the same prefab never
-			// appears twice in a row.
+			// appears twice in a row when there are several.
 			while(temp == lastRand)
 			{
 				temp = Random.Range(0, listOfClouds.Length);

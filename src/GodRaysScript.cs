@@ -7,6 +7,7 @@ using UnityEngine;
 public class GodRaysScript : MonoBehaviour
 {
     Transform target;
+    Vector3 basePosition;
     public float xAmplitude;
     public float yAmplitude;
     public float xAmplitudeDelta = 1;
@@ -15,13 +16,14 @@ public class GodRaysScript : MonoBehaviour
 	// Use this for initialization
 	void Start () {
    	    target = gameObject.transform;
+   	    basePosition = target.position;
 	}
 	
 	// Update is called once per frame
 	void Update () {
    	 
-		// The sine terms are added to the current position each frame, not to a saved start point.
-		Vector3 pos = target.position;
+		// The sine terms are added to the start position, so the rays swing within the amplitude.
+		Vector3 pos = basePosition;
         pos.x += xAmplitude * Mathf.Sin(xAmplitudeDelta * Time.time);
         pos.y += yAmplitude * Mathf.Sin(yAmplitudeDelta * Time.time);
 

@@ -452,10 +452,16 @@ public class EngineSceneTests : Level
 		CloudScriptHandler sky = Make("sky").AddComponent<CloudScriptHandler>();
 		sky.listOfClouds = new[] { a, b };
 		sky.lifeTime = 0.2f;
-		GameObject buoy = Make("buoy");
+		CloudScriptHandler one = Make("one").AddComponent<CloudScriptHandler>();
+		one.listOfClouds = new[] { a };
+		one.positionMin = one.positionMax = new Vector3(10f, 0f, 0f);
+		one.lifeTime = 0.2f;
+		GameObject buoy = At("buoy", 4f, 0f, 0f);
 		Rigidbody buoyBody = buoy.AddComponent<Rigidbody>();
 		buoyBody.useGravity = false;
-		buoy.AddComponent<BuoyBobbingScript>().target = buoyBody;
+		BuoyBobbingScript bob = buoy.AddComponent<BuoyBobbingScript>();
+		bob.target = buoyBody;
+		bob.centerOfmass = At("mark", 4f, -1f, 0f).transform;
 		GameObject belt = At("belt", -33.95f, 0f, 0f);
 		belt.AddComponent<ConveyerBeltUnderwaterScene>();
 		RotateObject spin = Make("spin").AddComponent<RotateObject>();
@@ -465,7 +471,7 @@ public class EngineSceneTests : Level
 		GameObject push = Make("push");
 		push.AddComponent<Rigidbody>().useGravity = false;
 		push.AddComponent<AddForce>().selfDestruct = 0.2f;
-		foreach(GameObject go in new[] { sky.gameObject, buoy, belt, spin.gameObject, rays.gameObject, push })
+		foreach(GameObject go in new[] { sky.gameObject, one.gameObject, buoy, belt, spin.gameObject, rays.gameObject, push })
 		{
 			Place(go);
 		}
@@ -475,9 +481,10 @@ public class EngineSceneTests : Level
 		Transform first = sky.transform.GetChild(0);
 		Near(-5f + 2f / 30f, first.position.x);
 		Near(1f, buoyBody.angularVelocity.x);
+		Near(new Vector3(0f, -1f, 0f), buoyBody.centerOfMass);
 		Near(16.9f - 1f / 30f, belt.transform.position.x);
 		Near(3f, spin.transform.eulerAngles.y);
-		Near((float)(System.Math.Sin(1 / 30.0) + System.Math.Sin(2 / 30.0) + System.Math.Sin(3 / 30.0)), rays.transform.position.x);
+		Near((float)System.Math.Sin(3 / 30.0), rays.transform.position.x);
 		Near(-0.5f, push.rigidbody.velocity.x);
 		Frames(4);
 		Assert.True(first == null && push == null);
@@ -489,6 +496,8 @@ public class EngineSceneTests : Level
 		Assert.InRange(names.Length, 5, 8);
 		Assert.DoesNotContain("aa", names);
 		Assert.DoesNotContain("bb", names);
+		Frames(2);
+		Assert.Equal(1, one.transform.childCount);
 	}
 
 	[Fact]

@@ -34,8 +34,7 @@ public class TouchLook : MonoBehaviour {
 	{
 	
 	
-		// The idle timer resets on mouse press and on each touch move, but not while the mouse is
-		// simply held.
+		// The idle timer resets while the mouse is held and on each touch move.
 		savedDeltaTime += Time.deltaTime;
 		
 		if(Input.GetMouseButtonDown(0))
@@ -47,9 +46,11 @@ public class TouchLook : MonoBehaviour {
 		
 		if(Input.GetMouseButton(0))
 		{
-			// Measured from the press point, not the last frame. Holding 10 px right adds 10 ×
-			// sensitivityX degrees every frame.
+			savedDeltaTime = 0;
+			// Measured from the last frame's pointer position, so a 10 px drag adds 10 ×
+			// sensitivityX degrees once.
 			Vector2 deltaPos = new Vector2(Input.mousePosition.x - savedPosition.x, Input.mousePosition.y - savedPosition.y);
+			savedPosition = Input.mousePosition;
 			
 			rotationX += deltaPos.x  * sensitivityX;			
 			rotationY += deltaPos.y * sensitivityY;

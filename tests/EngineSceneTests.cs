@@ -515,12 +515,12 @@ public class EngineSceneTests : Level
 		Input.SetMousePosition(new Vector3(102f, 100f, 0f));
 		Frames(1);
 		Near(30f, head.transform.eulerAngles.y);
-		Frames(3);
-		Near(90f, head.transform.eulerAngles.y);
+		Seconds(1f);
+		Near(30f, head.transform.eulerAngles.y);
 		Assert.True(head.rigidbody.freezeRotation);
 		Input.SetMouseButton(0, false);
 		Seconds(0.5f);
-		Near(90f, head.transform.eulerAngles.y);
+		Near(30f, head.transform.eulerAngles.y);
 		Seconds(1.5f);
 		Assert.True(head.transform.rotation == Quaternion.identity);
 		Input.SetTouches(new Touch { phase = TouchPhase.Moved, deltaPosition = new Vector2(-1f, 0f) });

@@ -550,9 +550,8 @@ public class EngineSceneTests : Level
 		Place(quad);
 		Frames(1);
 		Mesh mesh = strip.GetComponent<MeshFilter>().mesh;
-		Assert.Equal(new[] { 0, 1, 2, 1, 2, 3, 2, 3, 4, 3, 4, 5 }, mesh.triangles);
-		Assert.Equal(new Vector3(0f, 0f, -1f), mesh.normals[0]);
-		Assert.Equal(new Vector3(0f, 0f, 1f), mesh.normals[5]);
+		Assert.Equal(new[] { 0, 1, 2, 1, 3, 2, 2, 3, 4, 3, 5, 4 }, mesh.triangles);
+		Assert.All(mesh.normals, n => Assert.Equal(new Vector3(0f, 0f, -1f), n));
 		Assert.Equal(GL.TRIANGLE_STRIP, GL.DrawnMode);
 		Assert.Equal(new[] { new Vector3(0.25f, 0.5f, 0f), new Vector3(0f, 0.5f, 0f), new Vector3(0.25f, 0.25f, 0f), new Vector3(0f, 0.25f, 0f) }, GL.DrawnVertices);
 		Assert.True(GL.DrawnOrtho && GL.MatrixDepth == 0);

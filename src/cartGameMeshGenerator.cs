@@ -57,9 +57,8 @@ public class cartGameMeshGenerator : MonoBehaviour {
 	
 	void Awake ()
 	{
-		// Each of these children must already exist, or calling .gameObject on the null Find
-		// result throws.
-		if(collision == null)
+		// The children are found only once GenerateMesh has made them; a fresh object has none.
+		if(collision == null && transform.Find("collision") != null)
 		{
 			collision = transform.Find("collision").gameObject;
 			rightRailRoadTrack = transform.Find("Right Track").gameObject;
@@ -125,20 +124,21 @@ public class cartGameMeshGenerator : MonoBehaviour {
 		collMeshVertices 			= new Vector3[coordinates.Length];
 		Vector3[] collCoordinates 	= new Vector3[coordinates.Length];
 		
+		previousPosition = new Vector2(Start.x + parentPosition.x, Start.y);
 		//the coordinates will be calculated using the iTween path length		
 		for(i = 0; i < coordinates.Length; i += 2)
 		{
 			
-			// Samples run t = 0, 2/22 ... 20/22 for 22 entries.
-			float t = (float)i / (float)(coordinates.Length);
+			// Samples run t = 0, 2/20 ... 20/20 for 22 entries, so the last one is the path's end
+			// (a single sample stays at t = 0).
+			float t = i == 0 ? 0 : (float)i / (float)(coordinates.Length - 2);
 			Vector3 positionOnPath = iTween.PointOnPath(iTweenPath.GetPath (iTwinPathName), t);
 			
 			// Only x is shifted by the parent segment's end. y comes straight from the path.
 			currentPosition.x = positionOnPath.x + parentPosition.x;
 			currentPosition.y = positionOnPath.y;
 			
-			// previousPosition is a field and is never reset, so the first sample's slope is
-			// measured from wherever the last call ended.
+			// previousPosition starts at the first sample, so the first plank lies flat.
 			Vector2 result = new Vector2(currentPosition.x - previousPosition.x, currentPosition.y - previousPosition.y);
 			float degree = GetAngleBetween(result);
 			
@@ -200,17 +200,18 @@ public class cartGameMeshGenerator : MonoBehaviour {
 		}
 		
 		//update tilt degree, so the next mesh will know the previous meshes tilt degree
-		currentPosition.y = parentPosition.x * Mathf.Tan(tiltDegree) + parentPosition.y;
+		currentPosition.y = parentPosition.x * Mathf.Tan(tiltDegree * Mathf.Deg2Rad) + parentPosition.y;
 		
-		// Triangle k uses vertices k+2, k+1 and k. 22 vertices give 20 triangles and 60 indices.
+		// Triangle k uses vertices k+2, k+1 and k for even k and k+1, k+2 and k for odd k, so all
+		// of them wind the same way. 22 vertices give 20 triangles and 60 indices.
 		// All three meshes share this array, so they must have the same vertex count.
 		int[] indices = new int[(coordinates.Length - 2) * 3];
 		int l = 1;
 		for(i = 1; i < indices.Length; i+=3)
 		{
 			indices[i+1] = l - 1;
-			indices[i] = l;
-			indices[i-1] = l + 1;
+			indices[i] = l + 1 - l % 2;
+			indices[i-1] = l + l % 2;
 	
 			l++;
 		}

@@ -14,9 +14,11 @@ public class cartGameMeshHandler : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		
-		// Starts from the child named "Ground", walks back to the head of the chain, then walks
-		// forward so the list is in track order. A loop in the links would never exit.
+		// Starts from the child named "Ground" (with none yet, the list stays empty), walks back to
+		// the head of the chain, then walks forward so the list is in track order. A loop in the
+		// links would never exit.
 		listOfGroundMeshes = new ArrayList();
+		if(transform.Find("Ground") == null) return;
 		GameObject ground = transform.Find("Ground").gameObject;
 		
 		while(ground.GetComponent<cartGameMeshGenerator>().previousSibling != null)
@@ -39,6 +41,8 @@ public class cartGameMeshHandler : MonoBehaviour {
 	
 	public void AddMesh() {
 		
+		// The list is not serialized: when Start has not run (as after a script reload), it is built now.
+		if(listOfGroundMeshes == null) Start();
 		GameObject go = new GameObject("Ground");
 		
 		go.transform.parent = gameObject.transform;

@@ -620,11 +620,21 @@ public class MovementTests : Level
 		cartGameMeshGenerator second = first.nextSibling.GetComponent<cartGameMeshGenerator>();
 		Vector3[] v = second.GetComponent<MeshFilter>().mesh.vertices;
 		Assert.Equal(22, v.Length);
-		Near(V(100 / 11f, 0, 0), v[0]);
-		Near(V(100 / 11f, -2, 0), v[1]);
-		Near(V(10, -0.18f, 0), v[2]);
+		Near(V(10, 0, 0), v[0]);
+		Near(V(10, -2, 0), v[1]);
+		Near(V(11, -0.2f, 0), v[2]);
+		Near(V(20, 0, 0), v[20]);
+		Assert.All(second.GetComponent<MeshFilter>().mesh.normals, n => Near(V(0, 0, -1), n));
 		Assert.Equal(6, second.transform.Find("plankGroup").childCount);
 		Assert.Equal(-2f, second.transform.Find("Left Track").position.z);
 		Assert.Equal(3f, second.transform.Find("collision").GetComponent<MeshCollider>().sharedMesh.vertices[0].z);
+		cartGameMeshHandler fresh = Make("Fresh").AddComponent<cartGameMeshHandler>();
+		fresh.railPlank1 = h.railPlank1;
+		fresh.railPlank2 = h.railPlank2;
+		fresh.AddMesh();
+		Place(fresh.gameObject);
+		Frames(1);
+		fresh.AddMesh();
+		Assert.NotNull(fresh.transform.GetChild(0).GetComponent<cartGameMeshGenerator>().nextSibling);
 	}
 }

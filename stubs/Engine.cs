@@ -208,7 +208,7 @@ namespace UnityEngine
 					}
 					catch(Exception e)
 					{
-						// As the engine does: an exception in Awake is logged and AddComponent goes on (cartGameMeshHandler.AddMesh relies on it).
+						// As the engine does: an exception in Awake is logged and AddComponent goes on.
 						Debug.LogError(e);
 					}
 				}

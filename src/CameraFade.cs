@@ -77,38 +77,32 @@ public class CameraFade : MonoBehaviour
 	/// </summary>
 	public static void FadeInMain(float duration, float to)
 	{
-		CameraFade FIO = GetInstance();
-		FIO.FadeIn(duration, to);
+		GetInstance().FadeIn(duration, to);
 	}
 	
 	public static void FadeInMain()
 	{
-		CameraFade FIO = GetInstance();
-		FIO.FadeIn();
+		GetInstance().FadeIn();
 	}
 	
 	public static void FadeInMain(float duration)
 	{
-		CameraFade FIO = GetInstance();
-		FIO.FadeIn(duration);
+		GetInstance().FadeIn(duration);
 	}
 	
 	public static void FadeOutMain(float duration, float to)
 	{
-		CameraFade FIO = GetInstance();
-		FIO.FadeOut(duration, to);
+		GetInstance().FadeOut(duration, to);
 	}
 	
 	public static void FadeOutMain()
 	{
-		CameraFade FIO = GetInstance();
-		FIO.FadeOut();
+		GetInstance().FadeOut();
 	}
 	
 	public static void FadeOutMain(float duration)
 	{
-		CameraFade FIO = GetInstance();
-		FIO.FadeOut(duration);
+		GetInstance().FadeOut(duration);
 	}
 	
 	/// <summary>

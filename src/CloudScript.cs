@@ -18,10 +18,7 @@ public class CloudScript : MonoBehaviour {
 	// Update is called once per frame
 	void FixedUpdate () {
 		
-		Vector3 temp = gameObject.transform.position;
-		
-		temp += (cloudDirection * cloudSpeedFactor * Time.deltaTime);
-		gameObject.transform.position = temp;
+		gameObject.transform.position += cloudDirection * cloudSpeedFactor * Time.deltaTime;
 		
 		savedDeltaTime += Time.deltaTime;
 		

@@ -311,14 +311,12 @@ public class GameManager
 		ArrayList tempVoice = new ArrayList ();
 		ArrayList tempKeyNames = new ArrayList ();
 		ArrayList tempKeyNumbers = new ArrayList ();
-		int i = 0;
 		foreach (IList<string> line in content)
 		{
 			tempLanguage.Add (line [languageIndex]);
 			tempVoice.Add (line [voiceIndex]);
 			tempKeyNames.Add(line [keyNamesIndex]);
 			tempKeyNumbers.Add(line[keyNumberIndex]);
-			i++;
 		}
 		languageTexts = (string[])tempLanguage.ToArray (typeof(string));
 		voiceTexts = (string[])tempVoice.ToArray (typeof(string));

@@ -129,9 +129,7 @@ public class HogworldTextboxController : TextboxController
     {
         textboxActive = true;
 
-        string text = "Hogworld Test!";
-
-        text = GetText(textAsset, textIndex);
+        string text = GetText(textAsset, textIndex);
 
         currentTextbox.ShowText(text);
         currentTextbox.SetSpeaker(GetSpeaker(currentTextbox.iconName.Text));

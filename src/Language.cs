@@ -47,7 +47,6 @@ public class Language
             IEnumerable<IList<string>> temp = CSV.FromFile(path, false);
 
             int index = GetLanguageIndex(temp);
-            int lineNumber = 2;
 
             foreach (IList<string> content in temp)
             {
@@ -55,11 +54,8 @@ public class Language
                 // with two languages; other rows are skipped.
                 if (content.Count == numberOfLanguages + 1)
                 {
-                    string text = content[index];
-
-                    d.Add(content[0], text);
+                    d.Add(content[0], content[index]);
                 }
-                lineNumber++;
             }
 
         }

@@ -184,10 +184,8 @@ public class TextBox : MonoBehaviour {
 			// For example, "a Gnart: 12" gives name "Gnart", key "12" and a clip path ending in
 			// "gnart/012".
 			var subString = lines[currentLine].Substring(nextIndex+2).Replace(" ",string.Empty);
-			string temp = GameManager.Instance.GetMainText(subString, characterName.ToLower());
-			mainText.Text = temp;
+			mainText.Text = GameManager.Instance.GetMainText(subString, characterName.ToLower());
 
-			string voicePath = GameManager.Instance.GetVoice(subString, characterName.ToLower());
 			AudioClip a = Resources.Load("Audio/Voice/" + GameManager.Instance.voiceLanguage + "/" + characterName.ToLower() + "/" + subString.PadLeft(3,'0'), typeof(AudioClip)) as AudioClip;
 
 			GameManager.Instance.GetObject<VoiceManager>().PlayVoice(a);

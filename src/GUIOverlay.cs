@@ -40,7 +40,7 @@ public class GUIOverlay : MonoBehaviour
 			
 			// A temporary delegate that runs when this back transition ends and destroys
 			// mainObject, not only the panel.
-			panel.AddTempTransitionDelegate(new UIPanelBase.TransitionCompleteDelegate(DestroyPanelDelegate));
+			panel.AddTempTransitionDelegate(DestroyPanelDelegate);
 		}
 	}
 	

@@ -13,8 +13,8 @@ public class SettingsController : MonoBehaviour
 	/// </summary>
 	void Awake()
 	{
-		((AutoSpriteControlBase) soundCheckbox).SetValueChangedDelegate(new EZValueChangedDelegate(SoundTogglePressed));
-		((AutoSpriteControlBase) voiceCheckbox).SetValueChangedDelegate(new EZValueChangedDelegate(VoiceTogglePressed));
+		soundCheckbox.SetValueChangedDelegate(SoundTogglePressed);
+		voiceCheckbox.SetValueChangedDelegate(VoiceTogglePressed);
 	}
 	
 	public void Init(bool soundOn, bool voiceOn)

@@ -21,7 +21,7 @@ public class WaypointController : MonoBehaviour {
 			
 	        for (int i = 1; i < step; i++) 
 			{
-				float percentage = ((1f/((float)step))*i);
+				float percentage = 1f/step*i;
 				GameObject temp = (GameObject)Instantiate(m_Waypoint, iTween.PointOnPath(cameraPath, percentage), Quaternion.identity);
 	            temp.transform.parent = gameObject.transform;
 				temp.GetComponent<Waypoint>().Init (percentage);

@@ -131,7 +131,7 @@ public class cartGameMeshGenerator : MonoBehaviour {
 			
 			// Samples run t = 0, 2/20 ... 20/20 for 22 entries, so the last one is the path's end
 			// (a single sample stays at t = 0).
-			float t = i == 0 ? 0 : (float)i / (float)(coordinates.Length - 2);
+			float t = i == 0 ? 0 : (float)i / (coordinates.Length - 2);
 			Vector3 positionOnPath = iTween.PointOnPath(iTweenPath.GetPath (iTwinPathName), t);
 			
 			// Only x is shifted by the parent segment's end. y comes straight from the path.

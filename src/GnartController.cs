@@ -249,9 +249,9 @@ public class GnartController : MonoBehaviour
 		}
 		// Casts 0.6 units toward the next point from 1 unit above the feet. A hit on the mask
 		// cancels the step and stops movement and footsteps.
-		Ray r = new Ray(transform.position + new Vector3(0,1,0), point - transform.position);
+		Ray r = new Ray(transform.position + Vector3.up, point - transform.position);
 		
-		Debug.DrawRay(transform.position + new Vector3(0,1,0), (point - transform.position) * 5, new Color(1, 0, 0));
+		Debug.DrawRay(transform.position + Vector3.up, (point - transform.position) * 5, Color.red);
 		
 		RaycastHit hit;
 		

@@ -164,7 +164,7 @@ public class TextboxController : MonoBehaviour {
 		
 		//MAIN
 
-		for(int i = 0; i < 9; i++)
+		for(int i = 0; i < uvsMain.Length; i++)
 		{
 			Vector3 topLeft = Vector3.zero;
 			Vector3 topRight = Vector3.zero;

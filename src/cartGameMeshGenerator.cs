@@ -313,9 +313,9 @@ public class cartGameMeshGenerator : MonoBehaviour {
 			collision.AddComponent<MeshFilter>();
 			collision.transform.parent = gameObject.transform;
 			
-			collision.transform.localPosition = new Vector3(0,0,0);
+			collision.transform.localPosition = Vector3.zero;
 			collision.transform.localRotation = Quaternion.identity;
-			collision.transform.localEulerAngles = new Vector3(0,0,0);
+			collision.transform.localEulerAngles = Vector3.zero;
 			
 			leftRailRoadTrack = new GameObject("Left Track");
 			leftRailRoadTrack.transform.parent = gameObject.transform;
@@ -336,7 +336,7 @@ public class cartGameMeshGenerator : MonoBehaviour {
 		collision.GetComponent<Rigidbody>().useGravity = false;
 		// Kinematic and without gravity, so the track never moves when the cart hits it.
 		collision.GetComponent<Rigidbody>().isKinematic = true;
-		collision.GetComponent<Rigidbody>().inertiaTensor = new Vector3(1,1,1);
+		collision.GetComponent<Rigidbody>().inertiaTensor = Vector3.one;
 		collision.GetComponent<Rigidbody>().inertiaTensorRotation = Quaternion.identity;
 		collision.GetComponent<MeshFilter>().mesh = generatedCollMesh;
 		

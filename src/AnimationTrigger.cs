@@ -57,7 +57,7 @@ public class AnimationTrigger : BaseTrigger
 	/// <summary>
 	/// The animation component of the target object.
 	/// </summary>
-	private Animation animationTrigger;
+	private Animation targetAnimation;
 	
 	/// <summary>
 	/// The default animation.
@@ -147,17 +147,17 @@ public class AnimationTrigger : BaseTrigger
 		playAnimation = false;
 		
 		// Get the animation component.
-		animationTrigger = targetObject.GetComponent<Animation>();
+		targetAnimation = targetObject.GetComponent<Animation>();
 		
 		// If we can't get the animation on the target, it may be on a child instead.
 		// If that's the case, attempt to get the animation within the children.
-		if(animationTrigger == null)
+		if(targetAnimation == null)
 		{
-			animationTrigger = targetObject.GetComponentInChildren<Animation>();
+			targetAnimation = targetObject.GetComponentInChildren<Animation>();
 		}
 		
 		// Get the current playing animation, so we can return this at the end.
-		previousAnimClip = animationTrigger.clip;
+		previousAnimClip = targetAnimation.clip;
 		
 		// Start at the default position.
 		currentAnimation = -1;
@@ -176,19 +176,19 @@ public class AnimationTrigger : BaseTrigger
 				// Layer 10: Weight = 0.2f
 				//
 				// The resulting weight of both layers is 0.2f
-				animationTrigger[animations[i]].layer = 10;
+				targetAnimation[animations[i]].layer = 10;
 				// Additive states add their motion on top of blendOnAnimation instead of replacing
 				// it.
-				animationTrigger[animations[i]].blendMode = AnimationBlendMode.Additive;
+				targetAnimation[animations[i]].blendMode = AnimationBlendMode.Additive;
 				// The blend states loop so they keep running for as long as blendOnAnimation
 				// plays.
-				animationTrigger[animations[i]].wrapMode = WrapMode.Loop;
-				animationTrigger[animations[i]].enabled = true;
-				animationTrigger[animations[i]].weight = 1.0f;
+				targetAnimation[animations[i]].wrapMode = WrapMode.Loop;
+				targetAnimation[animations[i]].enabled = true;
+				targetAnimation[animations[i]].weight = 1.0f;
 			}
 			
 			// The blendOn animation loops as well.
-			animationTrigger[blendOnAnimation].wrapMode = WrapMode.Loop;
+			targetAnimation[blendOnAnimation].wrapMode = WrapMode.Loop;
 		}
 		
 		// For STARTUP triggers base.Start runs Trigger, and so Do, right here, once the
@@ -203,12 +203,12 @@ public class AnimationTrigger : BaseTrigger
 	{
 		for(int i = 0; i < animations.Length; i++)
 		{
-			animationTrigger.Play(animations[i]);
+			targetAnimation.Play(animations[i]);
 		}
 		
 		// the wrapMode is controlled by this animation
-		animationTrigger.Play(blendOnAnimation);
-		currentAnimClip = animationTrigger[blendOnAnimation].clip;
+		targetAnimation.Play(blendOnAnimation);
+		currentAnimClip = targetAnimation[blendOnAnimation].clip;
 	}
 	#endregion
 	
@@ -239,7 +239,7 @@ public class AnimationTrigger : BaseTrigger
 			int randint = Random.Range(0, animations.Length);
 			
 			// Get the currently playing animation
-			currentAnimClip = animationTrigger[animations[randint]].clip;
+			currentAnimClip = targetAnimation[animations[randint]].clip;
 		
 			// Do we need to pause after this animation?
 			if(pauseBetweenAnimations) { defaultPause = true; }
@@ -270,13 +270,13 @@ public class AnimationTrigger : BaseTrigger
 					if(ping)
 					{
 						// Starting at the clip's end with speed -1 plays it from end to start.
-						animationTrigger[animations[0]].time = animationTrigger[animations[0]].length;
-						animationTrigger[animations[0]].speed = -1;
+						targetAnimation[animations[0]].time = targetAnimation[animations[0]].length;
+						targetAnimation[animations[0]].speed = -1;
 					}
 					else
 					{
-						animationTrigger[animations[0]].time = 0;
-						animationTrigger[animations[0]].speed = 1;
+						targetAnimation[animations[0]].time = 0;
+						targetAnimation[animations[0]].speed = 1;
 					}
 					
 					ping = !ping;
@@ -299,7 +299,7 @@ public class AnimationTrigger : BaseTrigger
 		{
 			// EndOfAnimation is started on every pass, so a frozen input is released after each
 			// clip's length.
-			animationTrigger.CrossFade(currentAnimClip.name);
+			targetAnimation.CrossFade(currentAnimClip.name);
 			StartCoroutine(EndOfAnimation(currentAnimClip.length));
 			
 			// With wrapLoop the clip is cross-faded once and the loop ends at once. The state's
@@ -337,7 +337,7 @@ public class AnimationTrigger : BaseTrigger
 					if(previousAnimClip != null && revertToDefault)
 					{
 						// The return to the default clip only happens when loop is off.
-						animationTrigger.CrossFade(previousAnimClip.name);
+						targetAnimation.CrossFade(previousAnimClip.name);
 					}
 					
 					// The animation has completed.
@@ -376,7 +376,7 @@ public class AnimationTrigger : BaseTrigger
 		}
 		
 		// Get the animation clip so we can find out how long the clip runs for.
-		currentAnimClip = animationTrigger[animations[currentAnimation]].clip;
+		currentAnimClip = targetAnimation[animations[currentAnimation]].clip;
 		
 		// For example, with 3 animations this matches index 2.
 		if(loopLast && currentAnimation == animations.Length - 1)
@@ -388,7 +388,7 @@ public class AnimationTrigger : BaseTrigger
 		{
 			// The state repeats by itself because PlayAnimation stops waiting once wrapLoop is
 			// set.
-			AnimationState animationState = animationTrigger[animations[currentAnimation]];
+			AnimationState animationState = targetAnimation[animations[currentAnimation]];
 			animationState.wrapMode = WrapMode.Loop;
 		}
 	}
@@ -444,7 +444,7 @@ public class AnimationTrigger : BaseTrigger
 	
 		if(revertToDefault)
 		{
-			animationTrigger.CrossFade(previousAnimClip.name);
+			targetAnimation.CrossFade(previousAnimClip.name);
 		}
 		
 		playAnimation = false;

@@ -57,10 +57,10 @@ public class CloudScriptHandler : MonoBehaviour {
 		
 		if(children.Count > 0)
 		{
-			GameObject temp = (GameObject)children[children.Count - 1];
+			GameObject newestCloud = (GameObject)children[children.Count - 1];
 			print (gameObject.transform.position);
-			print(temp.transform.position);
-			if(temp.transform.position.x <= 5)
+			print(newestCloud.transform.position);
+			if(newestCloud.transform.position.x <= 5)
 			{
 				CreateNewCloud();
 			}			
@@ -74,19 +74,19 @@ public class CloudScriptHandler : MonoBehaviour {
 			
 			// A single prefab has nothing to alternate with, so its last pick is forgotten.
 			if(listOfClouds.Length == 1) lastRand = -1;
-			int temp = lastRand;
+			int pick = lastRand;
 			// Rerolls until the index differs from the previous pick, so the same prefab never
 			// appears twice in a row when there are several.
-			while(temp == lastRand)
+			while(pick == lastRand)
 			{
-				temp = Random.Range(0, listOfClouds.Length);
+				pick = Random.Range(0, listOfClouds.Length);
 			}
-			lastRand = temp;
+			lastRand = pick;
 			
 			// A null slot skips this spawn but still becomes lastRand.
-			if(listOfClouds[temp] == null) return;
+			if(listOfClouds[pick] == null) return;
 			
-			GameObject newCloud = Object.Instantiate(listOfClouds[temp]) as GameObject;
+			GameObject newCloud = Object.Instantiate(listOfClouds[pick]) as GameObject;
 			newCloud.transform.parent = gameObject.transform;
 			newCloud.transform.localRotation = Quaternion.identity;
 			children.Add(newCloud);

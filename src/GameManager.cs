@@ -138,12 +138,12 @@ public class GameManager
 		levelObjects[obj.GetType()] = obj;
 	}
 	
-	public MonoBehaviour GetObject(System.Type obj)
+	public MonoBehaviour GetObject(System.Type type)
 	{
 		MonoBehaviour result = null;
 		try
 		{
-			result = levelObjects[obj];
+			result = levelObjects[type];
 		}
 		catch
 		{

@@ -154,14 +154,14 @@ public class HogworldTextboxController : TextboxController
 				if(iconName.ToLower() == "portvakten")
 					iconName = "janitor";
             }
-			Speakers s = (Speakers)Enum.Parse(typeof(Speakers), iconName.ToUpper().Replace(" ", string.Empty));
+			Speakers speaker = (Speakers)Enum.Parse(typeof(Speakers), iconName.ToUpper().Replace(" ", string.Empty));
 
 			// Gets the possibly translated name, which must match a charactersTalking object name
 			// ignoring case.
 			SetTalkAnimation(iconName);
 			
             // A new sprite is instantiated on every call.
-            return Instantiate(speakerPrefabs[(int)s]) as PackedSprite;
+            return Instantiate(speakerPrefabs[(int)speaker]) as PackedSprite;
         }
         else
         {

@@ -31,7 +31,7 @@ public class Language
 
     private static Dictionary<string, string> GetFileContent(string contentType)
     {
-        Dictionary<string, string> d = null;
+        Dictionary<string, string> entries = null;
 
 
         // This path is relative. If the file is not there the dictionary stays null, and every
@@ -40,27 +40,27 @@ public class Language
 
         if (File.Exists(path))
         {
-            d = new Dictionary<string, string>();
+            entries = new Dictionary<string, string>();
             // This is lazy: GetLanguageIndex reads the header, and the loop below reads the file
             // again from the top, so the header row is also added as an entry. Dictionary.Add
             // throws on a repeated key in column 0.
-            IEnumerable<IList<string>> temp = CSV.FromFile(path, false);
+            IEnumerable<IList<string>> rows = CSV.FromFile(path, false);
 
-            int index = GetLanguageIndex(temp);
+            int index = GetLanguageIndex(rows);
 
-            foreach (IList<string> content in temp)
+            foreach (IList<string> row in rows)
             {
                 // Only rows with a key plus one column per language are kept, which is 3 columns
                 // with two languages; other rows are skipped.
-                if (content.Count == numberOfLanguages + 1)
+                if (row.Count == numberOfLanguages + 1)
                 {
-                    d.Add(content[0], content[index]);
+                    entries.Add(row[0], row[index]);
                 }
             }
 
         }
 
-        return d;
+        return entries;
     }
 
     /// <summary>
@@ -70,17 +70,17 @@ public class Language
     private static int GetLanguageIndex(IEnumerable<IList<string>> content)
     {
 
-        IList<string> lan = null;
+        IList<string> header = null;
 
-        foreach (IList<string> cont in content)
+        foreach (IList<string> row in content)
         {
-            lan = cont;
+            header = row;
             break;
         }
 
-        for (int i = 0; i < lan.Count; i++)
+        for (int i = 0; i < header.Count; i++)
         {
-            if (lan[i] == GameManager.Instance.language)
+            if (header[i] == GameManager.Instance.language)
             {
                 return i;
             }
@@ -105,20 +105,20 @@ public class Language
     /// </summary>
     private static string GetWord(string type, string keyWord)
     {
-        Dictionary<string, string> d = null;
+        Dictionary<string, string> entries = null;
         switch (type)
         {
             case "system":
-                d = system;
+                entries = system;
                 break;
             case "dialog":
-                d = dialog;
+                entries = dialog;
                 break;
         }
 
-        if (d != null && d.ContainsKey(keyWord))
+        if (entries != null && entries.ContainsKey(keyWord))
         {
-            return d[keyWord];
+            return entries[keyWord];
         }
         else
         {

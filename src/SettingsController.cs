@@ -31,14 +31,14 @@ public class SettingsController : MonoBehaviour
 	{
 		if(initialized)
 		{
-			SceneManager sManager = GameManager.Instance.GetObject(typeof(SceneManager)) as SceneManager;
+			SceneManager sceneManager = GameManager.Instance.GetObject(typeof(SceneManager)) as SceneManager;
 			if(soundCheckbox.StateNum == (int) UI3DButtonState.UP)	
 			{
-				sManager.ToggleSound(true);
+				sceneManager.ToggleSound(true);
 			}
 			else
 			{
-				sManager.ToggleSound(false);
+				sceneManager.ToggleSound(false);
 			}
 			// Each change is saved immediately.
 			GameManager.Instance.SaveSettings();
@@ -49,14 +49,14 @@ public class SettingsController : MonoBehaviour
 	{
 		if(initialized)
 		{
-			SceneManager sManager = GameManager.Instance.GetObject(typeof(SceneManager)) as SceneManager;
+			SceneManager sceneManager = GameManager.Instance.GetObject(typeof(SceneManager)) as SceneManager;
 			if(voiceCheckbox.StateNum == (int) UI3DButtonState.UP)	
 			{
-				sManager.ToggleVoice(true);
+				sceneManager.ToggleVoice(true);
 			}
 			else
 			{
-				sManager.ToggleVoice(false);
+				sceneManager.ToggleVoice(false);
 			}
 			GameManager.Instance.SaveSettings();
 		}

@@ -87,14 +87,14 @@ public class TextBox : MonoBehaviour {
 	/// </summary>
 	public void Init(int characterSize)
 	{
-		var s = new GameObject("Text");
-		s.transform.parent = transform;
+		var textObject = new GameObject("Text");
+		textObject.transform.parent = transform;
 
-		spriteText = s.AddComponent<SpriteText>();
+		spriteText = textObject.AddComponent<SpriteText>();
 		spriteText.maxWidth = area.width-5;
 		spriteText.SetLineSpacing(0.8f);
 		
-		s.transform.position += new Vector3(0,area.height,0);
+		textObject.transform.position += new Vector3(0,area.height,0);
 		gameObject.layer = LayerMask.NameToLayer("GUI");
 
         spriteText.gameObject.layer = gameObject.layer;
@@ -183,17 +183,17 @@ public class TextBox : MonoBehaviour {
 
 			// For example, "a Gnart: 12" gives name "Gnart", key "12" and a clip path ending in
 			// "gnart/012".
-			var subString = lines[currentLine].Substring(nextIndex+2).Replace(" ",string.Empty);
-			mainText.Text = GameManager.Instance.GetMainText(subString, characterName.ToLower());
+			var keyNumber = lines[currentLine].Substring(nextIndex+2).Replace(" ",string.Empty);
+			mainText.Text = GameManager.Instance.GetMainText(keyNumber, characterName.ToLower());
 
-			AudioClip a = Resources.Load("Audio/Voice/" + GameManager.Instance.voiceLanguage + "/" + characterName.ToLower() + "/" + subString.PadLeft(3,'0'), typeof(AudioClip)) as AudioClip;
+			AudioClip voiceClip = Resources.Load("Audio/Voice/" + GameManager.Instance.voiceLanguage + "/" + characterName.ToLower() + "/" + keyNumber.PadLeft(3,'0'), typeof(AudioClip)) as AudioClip;
 
-			GameManager.Instance.GetObject<VoiceManager>().PlayVoice(a);
+			GameManager.Instance.GetObject<VoiceManager>().PlayVoice(voiceClip);
 
             // voiceLength is 0 when no clip exists for the line.
-            if (a != null)
+            if (voiceClip != null)
             {
-                voiceLength = a.length;
+                voiceLength = voiceClip.length;
             }
             else
             {

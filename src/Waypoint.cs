@@ -12,7 +12,7 @@ public class Waypoint : MonoBehaviour {
 	/// Sends the player to the path percentage given to Init.
 	/// </summary>
 	public void Tap() {
-		GnartController gnn = GameManager.Instance.GetObject (typeof(GnartController)) as GnartController;
-		gnn.MoveToPercentage (percentage);
+		GnartController gnart = GameManager.Instance.GetObject (typeof(GnartController)) as GnartController;
+		gnart.MoveToPercentage (percentage);
 	}
 }

@@ -13,8 +13,8 @@ public class WaypointController : MonoBehaviour {
 		if(!disabled)
 		{
 			m_WaypointList = new ArrayList ();
-			Vector3[] cameraPath = iTweenPath.GetPath (m_fWaypointPath);
-			float length = iTween.PathLength(cameraPath);
+			Vector3[] waypointPath = iTweenPath.GetPath (m_fWaypointPath);
+			float length = iTween.PathLength(waypointPath);
 			// Places one waypoint about every 2 path units and skips both ends. A 20-unit path
 			// gives a step of 10 and waypoints at 0.1 to 0.9.
 			int step = (int)(length/2f);
@@ -22,10 +22,10 @@ public class WaypointController : MonoBehaviour {
 	        for (int i = 1; i < step; i++) 
 			{
 				float percentage = 1f/step*i;
-				GameObject temp = (GameObject)Instantiate(m_Waypoint, iTween.PointOnPath(cameraPath, percentage), Quaternion.identity);
-	            temp.transform.parent = gameObject.transform;
-				temp.GetComponent<Waypoint>().Init (percentage);
-				m_WaypointList.Add (temp);
+				GameObject waypoint = (GameObject)Instantiate(m_Waypoint, iTween.PointOnPath(waypointPath, percentage), Quaternion.identity);
+	            waypoint.transform.parent = gameObject.transform;
+				waypoint.GetComponent<Waypoint>().Init (percentage);
+				m_WaypointList.Add (waypoint);
 	        }	
 		}
 	}

@@ -61,7 +61,7 @@ public class cartBehavior : MonoBehaviour {
 
 		// lightForce pushes down on every physics step, and holding the button adds strongForce.
 		// With the defaults that totals -1080 on Y.
-		Vector3 theConstants = new Vector3(0, lightForce, 0);
+		Vector3 force = new Vector3(0, lightForce, 0);
 		
 		
 		if(Input.GetMouseButtonDown(0))
@@ -70,7 +70,7 @@ public class cartBehavior : MonoBehaviour {
 		// add a strong force down, making the cart faster (cart + rider)
 		if (Input.GetMouseButton(0) && weightable)
 		{	
-			theConstants += downForce;
+			force += downForce;
 			aniController.pause = true;
 			
 			}
@@ -86,19 +86,19 @@ public class cartBehavior : MonoBehaviour {
 		
 		
  		
-		Vector3 localVelocity = -gameObject.transform.right;		
+		Vector3 forwardDirection = -gameObject.transform.right;		
 		// Component-wise product of the velocity and -right, not a projection. Its magnitude is
 		// used as the forward speed below.
-		Vector3 localV = new Vector3(target.velocity.x*localVelocity.x, target.velocity.y*localVelocity.y, target.velocity.z*localVelocity.z);
+		Vector3 forwardVelocity = new Vector3(target.velocity.x*forwardDirection.x, target.velocity.y*forwardDirection.y, target.velocity.z*forwardDirection.z);
 		
 		if(cartSound != null)
-			cartSound.pitch = Mathf.Lerp(-1, 2, localV.magnitude/80);
+			cartSound.pitch = Mathf.Lerp(-1, 2, forwardVelocity.magnitude/80);
 		
 		// The minimum speed is only enforced once the cart has gone faster than minSpeed. After
 		// that it applies only while grounded, when applyTorque is false.
 		if(starting)
 		{
-			if(localV.magnitude > minSpeed)
+			if(forwardVelocity.magnitude > minSpeed)
 				starting = false;
 		}
 		
@@ -106,19 +106,19 @@ public class cartBehavior : MonoBehaviour {
 		{
 			if(!applyTorque)
 			{
-				if(localV.magnitude < minSpeed)
+				if(forwardVelocity.magnitude < minSpeed)
 				{
-					localV = localVelocity * minSpeed;
+					forwardVelocity = forwardDirection * minSpeed;
 					
 					// Blends toward -right * minSpeed by 5 * deltaTime per step instead of
 					// snapping to it.
-					target.velocity = Vector3.Lerp(target.velocity, localV, Time.deltaTime * 5.0f);
+					target.velocity = Vector3.Lerp(target.velocity, forwardVelocity, Time.deltaTime * 5.0f);
 				}
 			}
 		}
 			
-		theConstants += localVelocity * speedRight;
-		target.AddForce(theConstants);
+		force += forwardDirection * speedRight;
+		target.AddForce(force);
 	}
 	
 	void CounterRotate()

@@ -109,22 +109,22 @@ public class cartGameMeshGenerator : MonoBehaviour {
 		// pair repeats every 18 planks.
 		int i = 0, j = 2, plankCounter = 0, counter = 10;
 		
-		Vector3 Start 				= iTween.PointOnPath(iTweenPath.GetPath (iTwinPathName), 0); 
-		Vector3 End 				= iTween.PointOnPath(iTweenPath.GetPath (iTwinPathName), 1);
-		Vector3 PathSpelled 		= End - Start;
+		Vector3 pathStart 			= iTween.PointOnPath(iTweenPath.GetPath (iTwinPathName), 0); 
+		Vector3 pathEnd 			= iTween.PointOnPath(iTweenPath.GetPath (iTwinPathName), 1);
+		Vector3 pathSpan 			= pathEnd - pathStart;
 		
-		float _PathMagnitude 		= PathSpelled.magnitude;
-		_PathMagnitude /= precision;
+		float pathMagnitude 		= pathSpan.magnitude;
+		pathMagnitude /= precision;
 		
 		
 		// Two vertices per sample. The sample count comes from the straight distance between the
 		// path ends, not the arc length. A 10-unit span with precision 1 gives 22 entries, which
 		// is 11 samples.
-		Vector2[] coordinates 		= new Vector2[(int)_PathMagnitude * 2 + 2];	//x,y
+		Vector2[] coordinates 		= new Vector2[(int)pathMagnitude * 2 + 2];	//x,y
 		collMeshVertices 			= new Vector3[coordinates.Length];
 		Vector3[] collCoordinates 	= new Vector3[coordinates.Length];
 		
-		previousPosition = new Vector2(Start.x + parentPosition.x, Start.y);
+		previousPosition = new Vector2(pathStart.x + parentPosition.x, pathStart.y);
 		//the coordinates will be calculated using the iTween path length		
 		for(i = 0; i < coordinates.Length; i += 2)
 		{
@@ -270,8 +270,8 @@ public class cartGameMeshGenerator : MonoBehaviour {
 		}
 		
 		Vector2[] trackUvs = new Vector2[coords.Length];
+		Vector3[] collisionNormals = new Vector3[coords.Length];
 		Vector3[] trackNormals = new Vector3[coords.Length];
-		Vector3[] trackNormals2 = new Vector3[coords.Length];
 		
 		for(i = 0; i < trackUvs.Length; i+=2)
 		{
@@ -281,14 +281,14 @@ public class cartGameMeshGenerator : MonoBehaviour {
 			trackUvs[i] = new Vector2((0.125f * i) % 10, 0);
 			trackUvs[i+1] = new Vector2((0.125f * i) % 10, 1);
 			
-			trackNormals[i] = Vector3.up;
-			trackNormals[i+1] = Vector3.up;
+			collisionNormals[i] = Vector3.up;
+			collisionNormals[i+1] = Vector3.up;
 			
-			trackNormals2[i] = Vector3.forward * -1;
-			trackNormals2[i+1] = Vector3.forward * -1;
+			trackNormals[i] = Vector3.forward * -1;
+			trackNormals[i+1] = Vector3.forward * -1;
 		}
 		generatedTrackMesh.uv = trackUvs;
-		generatedTrackMesh.normals = trackNormals2;
+		generatedTrackMesh.normals = trackNormals;
 		generatedMesh.uv = uvs;
 		// Assign the mesh object and update it		
 		GetComponent<MeshFilter>().mesh = generatedMesh;
@@ -299,7 +299,7 @@ public class cartGameMeshGenerator : MonoBehaviour {
 	
 		generatedCollMesh.vertices = collMeshVertices;
 		generatedCollMesh.triangles = indices;
-		generatedCollMesh.normals = trackNormals;
+		generatedCollMesh.normals = collisionNormals;
 		generatedCollMesh.RecalculateBounds();
 		generatedCollMesh.Optimize();
 		generatedCollMesh.uv = trackUvs;
@@ -340,17 +340,17 @@ public class cartGameMeshGenerator : MonoBehaviour {
 		collision.GetComponent<Rigidbody>().inertiaTensorRotation = Quaternion.identity;
 		collision.GetComponent<MeshFilter>().mesh = generatedCollMesh;
 		
-		Vector3 vrctr = gameObject.transform.position;
+		Vector3 leftTrackPosition = gameObject.transform.position;
 		// Both rails share one mesh and sit half of distanceBetweenTracks either side in Z. With
 		// the default of 4 that is z - 2 and z + 2.
-		vrctr.z -= distanceBetweenTracks * .5f;
+		leftTrackPosition.z -= distanceBetweenTracks * .5f;
 		
-		leftRailRoadTrack.transform.position = vrctr;
+		leftRailRoadTrack.transform.position = leftTrackPosition;
 		leftRailRoadTrack.GetComponent<MeshFilter>().mesh = generatedTrackMesh;
 		
-		Vector3 vrctr2 = gameObject.transform.position;
-		vrctr2.z += distanceBetweenTracks * .5f;
-		rightRailRoadTrack.transform.position = vrctr2;
+		Vector3 rightTrackPosition = gameObject.transform.position;
+		rightTrackPosition.z += distanceBetweenTracks * .5f;
+		rightRailRoadTrack.transform.position = rightTrackPosition;
 		rightRailRoadTrack.GetComponent<MeshFilter>().mesh = generatedTrackMesh;
 		
 		

@@ -31,6 +31,14 @@ public class AnimationAudioTests : Level
 		return typeof(InputManager).GetField("currentState", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(im).ToString() == "PAUSE";
 	}
 
+	static AudioSource Source(string name, float volume)
+	{
+		AudioSource source = new GameObject(name).AddComponent<AudioSource>();
+		source.clip = AudioClip.Create(name, 60f);
+		source.volume = volume;
+		return source;
+	}
+
 	static AudioManager Audio()
 	{
 		GameObject go = Make("audio");
@@ -239,6 +247,64 @@ public class AnimationAudioTests : Level
 		Assert.NotSame(copy, t.emitter);
 		Assert.False(t.emitter.emit);
 		Assert.Equal(1, t.emitter.emittedBursts);
+	}
+
+	[Fact]
+	public void Job33_AudioManager_FadesPausesMutesAndSetsVolumes()
+	{
+		VoiceManager voice = Place(Make("voice")).AddComponent<VoiceManager>();
+		SceneManager scene = Place(Make("scene")).AddComponent<SceneManager>();
+		GameObject go = Make("audio");
+		go.AddComponent<AudioSource>();
+		AudioManager audio = go.AddComponent<AudioManager>();
+		audio.music = Source("music", 0.8f);
+		audio.ambient = Source("ambient", 0.5f);
+		audio.cutScene = Source("cutscene", 0.6f);
+		Place(go);
+		audio.music.Play();
+		Seconds(1f);
+		Assert.InRange(audio.music.volume, 0.35f, 0.45f);
+		Seconds(1.2f);
+		Assert.Equal(0.8f, audio.music.volume, 2);
+
+		voice.PlayVoice(AudioClip.Create("line", 10f));
+		audio.SetPause(true);
+		Assert.False(audio.music.isPlaying || voice.IsPlaying() || audio.ambient.isPlaying);
+		audio.SetPause(false);
+		Assert.True(audio.music.isPlaying && voice.IsPlaying());
+		Assert.False(audio.ambient.isPlaying);
+
+		GameManager.Instance.SoundOn = false;
+		audio.ToggleSound();
+		Assert.Equal(0f, AudioListener.volume);
+		scene.ChangeVolume("music", 0.3f);
+		scene.ChangeVolume("voice", 0.2f);
+		Assert.Equal(0.3f, audio.music.volume);
+		Assert.Equal(0.2f, voice.audio.volume);
+
+		audio.FadeOutMusic();
+		AudioClip theme = AudioClip.Create("theme", 30f);
+		audio.FadeInCutsceneMusic(theme);
+		Seconds(2.2f);
+		Assert.False(audio.music.isPlaying);
+		Assert.True(audio.cutScene.isPlaying);
+		Assert.Equal(0.6f, audio.cutScene.volume, 2);
+		audio.Resume();
+		Seconds(2.2f);
+		Assert.False(audio.cutScene.isPlaying);
+		Assert.True(audio.music.isPlaying);
+		Assert.Equal(0.3f, audio.music.volume, 2);
+		audio.FadeOutMusic();
+		Seconds(1f);
+		audio.Resume();
+		Seconds(2.2f);
+		Assert.True(audio.music.isPlaying && audio.ambient.isPlaying);
+		Assert.Equal(0.3f, audio.music.volume, 2);
+
+		audio.PlayMusic(theme);
+		audio.PlayClip(theme, true);
+		Assert.Same(theme, audio.music.clip);
+		Assert.True(go.audio.isPlaying && go.audio.loop);
 	}
 
 	[Fact]

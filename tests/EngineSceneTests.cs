@@ -335,6 +335,47 @@ public class EngineSceneTests : Level
 	}
 
 	[Fact]
+	public void Job53_Flock_SpawnsInItsBoxAndSteersWithinSpeedBounds()
+	{
+		Random.seed = 7;
+		GameObject boid = Engine.Prefab("boid");
+		boid.AddComponent<Rigidbody>().useGravity = false;
+		boid.AddComponent<BoidFlocking>();
+		GameObject go = Make("flock");
+		BoidController flock = go.AddComponent<BoidController>();
+		flock.GetComponent<BoxCollider>().size = new Vector3(4f, 2f, 2f);
+		flock.prefab = boid;
+		flock.flockSize = 5;
+		flock.minVelocity = 1f;
+		flock.maxVelocity = 3f;
+		flock.target = new GameObject("target").transform;
+		flock.target.localPosition = new Vector3(10f, 0f, 0f);
+		go.transform.position = new Vector3(0f, 5f, 0f);
+		Place(go);
+		BoidWatcher watcher = new GameObject("watcher").AddComponent<BoidWatcher>();
+		watcher.boidController = flock;
+		Frames(1);
+		Assert.Equal(5, go.transform.childCount);
+		Vector3 sum = Vector3.zero;
+		foreach(Transform t in go.transform)
+		{
+			Assert.InRange(t.localPosition.x, -2f, 2f);
+			Assert.InRange(t.localPosition.y, -1f, 1f);
+			sum += t.localPosition;
+		}
+		Assert.Equal(sum / 5f, flock.flockCenter);
+
+		Seconds(2f);
+		foreach(Transform t in go.transform)
+		{
+			Assert.InRange(t.rigidbody.velocity.magnitude, 0.99f, 3.01f);
+		}
+		Assert.True(flock.flockVelocity.x > 0f);
+		Vector3 toCenter = (flock.flockCenter + go.transform.position - watcher.transform.position).normalized;
+		Assert.True(Vector3.Dot(toCenter, watcher.transform.forward) > 0.99f);
+	}
+
+	[Fact]
 	public void Job54_Cart_PushesHarderWhileHeldKeepsMinSpeedRightsItselfAndRespawns()
 	{
 		GameObject cart = At("cart", 0f, 0f, 0f);

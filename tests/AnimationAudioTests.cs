@@ -51,7 +51,7 @@ public class AnimationAudioTests : Level
 	}
 
 	[Fact]
-	public void Job16_AnimTrigger_CrossFadesNextClip()
+	public void AnimTrigger_CrossFadesNextClip()
 	{
 		GameObject go = Make("sign");
 		Animation a = Anim(go, Clip("idle"), Clip("wave"), Clip("spin"));
@@ -76,7 +76,7 @@ public class AnimationAudioTests : Level
 	}
 
 	[Fact]
-	public void Job17_AnimationTrigger_PlaysInOrderRevertsAndReleasesInput()
+	public void AnimationTrigger_PlaysInOrderRevertsAndReleasesInput()
 	{
 		InputManager im = Place(Make("input")).AddComponent<InputManager>();
 		GameObject bird = Make("bird");
@@ -115,7 +115,7 @@ public class AnimationAudioTests : Level
 	}
 
 	[Fact]
-	public void Job17_AnimationTrigger_PingPongRandomPausesAndBlendAll()
+	public void AnimationTrigger_PingPongRandomPausesAndBlendAll()
 	{
 		GameObject door = Make("door");
 		Animation a = Anim(door, Clip("shut"), Clip("open"), Clip("creak"), Clip("rattle"));
@@ -185,7 +185,7 @@ public class AnimationAudioTests : Level
 	}
 
 	[Fact]
-	public void Job18_AudioTrigger_PlaysResourceClipAndIsDisabledForItsLength()
+	public void AudioTrigger_PlaysResourceClipAndIsDisabledForItsLength()
 	{
 		string root = Path.Combine(Path.GetTempPath(), "res" + System.Guid.NewGuid());
 		Wav(Path.Combine(root, "Audio", "Sound_FX", "pop.wav"), 22050, 2, 16, 11025);
@@ -208,7 +208,7 @@ public class AnimationAudioTests : Level
 	}
 
 	[Fact]
-	public void Job18_AudioTrigger_CyclesAndHandsMusicToAudioManager()
+	public void AudioTrigger_CyclesAndHandsMusicToAudioManager()
 	{
 		AudioManager am = Audio();
 		AudioTrigger t = Trigger<AudioTrigger>("jukebox");
@@ -227,7 +227,7 @@ public class AnimationAudioTests : Level
 	}
 
 	[Fact]
-	public void Job28_ParticleTrigger_BurstsACopyAndShutsOff()
+	public void ParticleTrigger_BurstsACopyAndShutsOff()
 	{
 		GameObject prefab = Engine.Prefab("sparks");
 		ParticleEmitter sparks = prefab.AddComponent<ParticleEmitter>();
@@ -250,7 +250,7 @@ public class AnimationAudioTests : Level
 	}
 
 	[Fact]
-	public void Job33_AudioManager_FadesPausesMutesAndSetsVolumes()
+	public void AudioManager_FadesPausesMutesAndSetsVolumes()
 	{
 		VoiceManager voice = Place(Make("voice")).AddComponent<VoiceManager>();
 		SceneManager scene = Place(Make("scene")).AddComponent<SceneManager>();
@@ -308,7 +308,7 @@ public class AnimationAudioTests : Level
 	}
 
 	[Fact]
-	public void Job34_VoiceManager_PausesKeepingItsPlaceAndHonoursVoiceOff()
+	public void VoiceManager_PausesKeepingItsPlaceAndHonoursVoiceOff()
 	{
 		AudioManager am = Audio();
 		VoiceManager vm = Place(Make("voice")).AddComponent<VoiceManager>();
@@ -334,7 +334,7 @@ public class AnimationAudioTests : Level
 	}
 
 	[Fact]
-	public void Job35_AudioIntroLoop_PlaysIntroThenLoop()
+	public void AudioIntroLoop_PlaysIntroThenLoop()
 	{
 		AudioIntroLoop m = Make("music").AddComponent<AudioIntroLoop>();
 		m.intro = AudioClip.Create("intro", 1f);
@@ -349,7 +349,7 @@ public class AnimationAudioTests : Level
 	}
 
 	[Fact]
-	public void Job47_FlaggerCave_FaceOverlaysBlinkLookAndSmile()
+	public void FlaggerCave_FaceOverlaysBlinkLookAndSmile()
 	{
 		Random.seed = 5;
 		GameObject go = Make("flagger");
@@ -374,7 +374,7 @@ public class AnimationAudioTests : Level
 	}
 
 	[Fact]
-	public void Job47_GnartCaveAndForest_FearThenQueuedIdle()
+	public void GnartCaveAndForest_FearThenQueuedIdle()
 	{
 		GameObject go = Make("gnart");
 		Animation a = Anim(go, Clip("walk"), Clip("scared"), Clip("idlescared"));
@@ -397,7 +397,7 @@ public class AnimationAudioTests : Level
 	}
 
 	[Fact]
-	public void Job47_GnartIntro_LooksAroundOverTheBase()
+	public void GnartIntro_LooksAroundOverTheBase()
 	{
 		GameObject go = Make("gnart");
 		GnartIntro g = go.AddComponent<GnartIntro>();
@@ -414,7 +414,7 @@ public class AnimationAudioTests : Level
 	}
 
 	[Fact]
-	public void Job47_IdleAnimator_BlendsRandomClipsBackToDefault()
+	public void IdleAnimator_BlendsRandomClipsBackToDefault()
 	{
 		Random.seed = 2;
 		GameObject go = Make("bird");
@@ -439,7 +439,7 @@ public class AnimationAudioTests : Level
 	}
 
 	[Fact]
-	public void Job47_Creeper_PlaysReversesAndReverts()
+	public void Creeper_PlaysReversesAndReverts()
 	{
 		GameObject go = Make("creeper");
 		Creeper c = go.AddComponent<Creeper>();

@@ -58,7 +58,7 @@ public class EngineSceneTests : Level
 	}
 
 	[Fact]
-	public void Job08_Tap_TapsEnabledTriggersUpToABlockerElseSendsGnartToTheWaypoint()
+	public void Tap_TapsEnabledTriggersUpToABlockerElseSendsGnartToTheWaypoint()
 	{
 		MainCam(false);
 		GameObject im = Make("input");
@@ -117,7 +117,7 @@ public class EngineSceneTests : Level
 	}
 
 	[Fact]
-	public void Job31_CreateTextbox_BuildsANineSliceMeshOrOnlyAnArea()
+	public void CreateTextbox_BuildsANineSliceMeshOrOnlyAnArea()
 	{
 		Texture2D skin = new Texture2D(64, 64);
 		TextboxController skinned = Make("skinned").AddComponent<TextboxController>();
@@ -149,7 +149,7 @@ public class EngineSceneTests : Level
 	}
 
 	[Fact]
-	public void Job32_CameraFade_HoldsBlackThenFadesInAndOutAtTheRate()
+	public void CameraFade_HoldsBlackThenFadesInAndOutAtTheRate()
 	{
 		MainCam(false).gameObject.AddComponent<CameraFade>();
 		Seconds(0.9f);
@@ -165,7 +165,7 @@ public class EngineSceneTests : Level
 	}
 
 	[Fact]
-	public void Job41_LanguageSelector_KeepsOnlyTheCurrentLanguage()
+	public void LanguageSelector_KeepsOnlyTheCurrentLanguage()
 	{
 		GameManager.Instance.language = "NO";
 		GameObject signs = Place(Make("signs")), en = Place(Make("EN")), no = Place(Make("NO")), text = Place(Make("text"));
@@ -180,7 +180,7 @@ public class EngineSceneTests : Level
 	}
 
 	[Fact]
-	public void Job42_InputIndicator_HoldFollowsThePointerAndATapBursts()
+	public void InputIndicator_HoldFollowsThePointerAndATapBursts()
 	{
 		Camera cam = MainCam(true);
 		GameObject hold = Engine.Prefab("hold"), tap = Engine.Prefab("tap");
@@ -213,7 +213,7 @@ public class EngineSceneTests : Level
 	}
 
 	[Fact]
-	public void Job43_AlignToScreen_And_DebugSlider()
+	public void AlignToScreen_And_DebugSlider()
 	{
 		Camera cam = MainCam(true);
 		cam.transform.position = new Vector3(1f, 2f, 0f);
@@ -232,7 +232,7 @@ public class EngineSceneTests : Level
 	}
 
 	[Fact]
-	public void Job50_Followers_BibiBobsLessWhileGnartMoves_FollowTargetEases()
+	public void Followers_BibiBobsLessWhileGnartMoves_FollowTargetEases()
 	{
 		GameObject gnart = Place(Make("gnart"));
 		Rigidbody body = gnart.AddComponent<Rigidbody>();
@@ -276,7 +276,7 @@ public class EngineSceneTests : Level
 	}
 
 	[Fact]
-	public void Job51_Underwater_JelliesDriftHideAtFinishAndCountWhenGodaTouchesThem()
+	public void Underwater_JelliesDriftHideAtFinishAndCountWhenGodaTouchesThem()
 	{
 		MainCam(true);
 		GameObject goda = At("goda", 0f, -3f, 10f);
@@ -322,7 +322,7 @@ public class EngineSceneTests : Level
 	}
 
 	[Fact]
-	public void Job52_SwimmingFrog_SinksWhilePressedRisesOtherwiseEasingAtTheLimit()
+	public void SwimmingFrog_SinksWhilePressedRisesOtherwiseEasingAtTheLimit()
 	{
 		SwimmingFrogController frog = At("frog", 0f, 84f, 0f).AddComponent<SwimmingFrogController>();
 		Place(frog.gameObject);
@@ -335,7 +335,7 @@ public class EngineSceneTests : Level
 	}
 
 	[Fact]
-	public void Job53_Flock_SpawnsInItsBoxAndSteersWithinSpeedBounds()
+	public void Flock_SpawnsInItsBoxAndSteersWithinSpeedBounds()
 	{
 		Random.seed = 7;
 		GameObject boid = Engine.Prefab("boid");
@@ -376,7 +376,7 @@ public class EngineSceneTests : Level
 	}
 
 	[Fact]
-	public void Job54_Cart_PushesHarderWhileHeldKeepsMinSpeedRightsItselfAndRespawns()
+	public void Cart_PushesHarderWhileHeldKeepsMinSpeedRightsItselfAndRespawns()
 	{
 		GameObject cart = At("cart", 0f, 0f, 0f);
 		Box(cart, "Player", 1f).isTrigger = false;
@@ -432,7 +432,7 @@ public class EngineSceneTests : Level
 	}
 
 	[Fact]
-	public void Job55_Wheels_SparkOnAHardImpactAndKeepTheirPlace()
+	public void Wheels_SparkOnAHardImpactAndKeepTheirPlace()
 	{
 		GameObject wheel = At("wheel", 1f, 0f, 0f);
 		wheel.transform.parent = Place(Make("cart")).transform;
@@ -455,7 +455,7 @@ public class EngineSceneTests : Level
 	}
 
 	[Fact]
-	public void Job56_CartCamera_FollowsWithSpeedScalingAndZonesSwitchTheView()
+	public void CartCamera_FollowsWithSpeedScalingAndZonesSwitchTheView()
 	{
 		GameObject cart = At("cart", 0f, 0f, 0f);
 		Box(cart, "Player", 1f).isTrigger = false;
@@ -484,7 +484,7 @@ public class EngineSceneTests : Level
 	}
 
 	[Fact]
-	public void Job58_Scenery_CloudsBuoyBeltRotationRaysAndAddForce()
+	public void Scenery_CloudsBuoyBeltRotationRaysAndAddForce()
 	{
 		Random.seed = 3;
 		GameObject a = Engine.Prefab("a"), b = Engine.Prefab("b");
@@ -542,7 +542,7 @@ public class EngineSceneTests : Level
 	}
 
 	[Fact]
-	public void Job59_TouchLook_DragTurnsWithinLimitsAndEasesBack()
+	public void TouchLook_DragTurnsWithinLimitsAndEasesBack()
 	{
 		GameObject head = Make("head");
 		head.AddComponent<Rigidbody>().useGravity = false;
@@ -570,7 +570,7 @@ public class EngineSceneTests : Level
 	}
 
 	[Fact]
-	public void Job60_Tools_TriangulateStripNormalsGLQuadAndClosestJoint()
+	public void Tools_TriangulateStripNormalsGLQuadAndClosestJoint()
 	{
 		Vector2[] p = { new Vector2(0f, 0f), new Vector2(4f, 0f), new Vector2(4f, 4f), new Vector2(2f, 2f), new Vector2(0f, 4f) };
 		int[] t = new Triangulator(p).Triangulate();
@@ -618,7 +618,7 @@ public class EngineSceneTests : Level
 	}
 
 	[Fact]
-	public void Job61_FadeMaterial_MethodTriggersFadeEachAlphaKeepingTheColour()
+	public void FadeMaterial_MethodTriggersFadeEachAlphaKeepingTheColour()
 	{
 		MethodTrigger rock = Fader("rock", Color.red, 0.25f, 2f);
 		MethodTrigger tree = Fader("tree", Color.white, 0.5f, 1f);
@@ -634,7 +634,7 @@ public class EngineSceneTests : Level
 	}
 
 	[Fact]
-	public void Job62_FootSteps_AnEntryOrACollisionPlaysTheStepOnceAtAForwardPitch()
+	public void FootSteps_AnEntryOrACollisionPlaysTheStepOnceAtAForwardPitch()
 	{
 		Random.seed = 1;
 		GameObject volume = Make("steps");

@@ -14,7 +14,7 @@ public class GameTests : Level
 	}
 
 	[Fact]
-	public void Job01_Settings_SurviveANewGameManager()
+	public void Settings_SurviveANewGameManager()
 	{
 		Assert.True(GameManager.Instance.SoundOn && GameManager.Instance.VoiceOn);
 		GameManager.Instance.SoundOn = false;
@@ -25,7 +25,7 @@ public class GameTests : Level
 	}
 
 	[Fact]
-	public void Job02_Registry_GivesTheNewestOfThatExactType()
+	public void Registry_GivesTheNewestOfThatExactType()
 	{
 		Assert.Null(GameManager.Instance.GetObject<SceneManager>());
 		Place(Make("first")).AddComponent<SceneManager>();
@@ -37,7 +37,7 @@ public class GameTests : Level
 	}
 
 	[Fact]
-	public void Job03_LevelFlow_GoesThroughThePreloader()
+	public void LevelFlow_GoesThroughThePreloader()
 	{
 		GameObject[] models = new GameObject[11];
 		for(int i = 0; i < models.Length; i++)
@@ -71,7 +71,7 @@ public class GameTests : Level
 	}
 
 	[Fact]
-	public void Job03_Preloader_CustomSceneLoadsItsOwnTarget()
+	public void Preloader_CustomSceneLoadsItsOwnTarget()
 	{
 		GameObject go = Make("preloader");
 		Preloader preloader = go.AddComponent<Preloader>();
@@ -83,7 +83,7 @@ public class GameTests : Level
 	}
 
 	[Fact]
-	public void Job04_SceneTrigger_FadesThenLoads_AndSceneSelectorResetsInventory()
+	public void SceneTrigger_FadesThenLoads_AndSceneSelectorResetsInventory()
 	{
 		GameObject cam = new GameObject("camera");
 		cam.tag = "MainCamera";
@@ -127,7 +127,7 @@ public class GameTests : Level
 	}
 
 	[Fact]
-	public void Job05_TextTable_GivesTheLanguageAndVoiceCells()
+	public void TextTable_GivesTheLanguageAndVoiceCells()
 	{
 		GameManager.Instance.language = "NO";
 		GameManager.Instance.SetTextContent(new TextAsset(Table));
@@ -145,7 +145,7 @@ public class GameTests : Level
 	}
 
 	[Fact]
-	public void Job06_Csv_ReadsQuotedAndEmptyFieldsAcrossLineEnds()
+	public void Csv_ReadsQuotedAndEmptyFieldsAcrossLineEnds()
 	{
 		List<IList<string>> rows = Rows("a,\"b,c\",'it''s'\r\n\r\nx,,\"say \"\"hi\"\"\"\ny,z,\n");
 		Assert.Equal(new[] { "a", "b,c", "it's" }, rows[0]);
@@ -160,7 +160,7 @@ public class GameTests : Level
 	}
 
 	[Fact]
-	public void Job07_LanguageSheets_GiveTheCurrentLanguagesColumn()
+	public void LanguageSheets_GiveTheCurrentLanguagesColumn()
 	{
 		string folder = Directory.CreateTempSubdirectory("language").FullName;
 		string sheets = Directory.CreateDirectory(Path.Combine(folder, "Assets/Resources/Language files")).FullName;
@@ -198,7 +198,7 @@ public class GameTests : Level
 	}
 
 	[Fact]
-	public void Job15_BaseTrigger_DelayOneShotAndLists()
+	public void BaseTrigger_DelayOneShotAndLists()
 	{
 		GameObject lampA = new GameObject("lampA");
 		GameObject lampB = new GameObject("lampB");
@@ -230,7 +230,7 @@ public class GameTests : Level
 	}
 
 	[Fact]
-	public void Job15_BaseTrigger_StartupFiresOnceAtStart()
+	public void BaseTrigger_StartupFiresOnceAtStart()
 	{
 		GameObject lamp = new GameObject("lamp");
 		GameObjectActivationTrigger trigger = Toggler(lamp);
@@ -244,7 +244,7 @@ public class GameTests : Level
 	}
 
 	[Fact]
-	public void Job15_BaseTrigger_TagEnterAndExit()
+	public void BaseTrigger_TagEnterAndExit()
 	{
 		GameObject lamp = new GameObject("lamp");
 		GameObjectActivationTrigger trigger = Toggler(lamp);
@@ -272,7 +272,7 @@ public class GameTests : Level
 	}
 
 	[Fact]
-	public void Job21_ActivationTrigger_SetsOrTogglesTargets()
+	public void ActivationTrigger_SetsOrTogglesTargets()
 	{
 		GameObject door = new GameObject("door");
 		GameObject hinge = new GameObject("hinge");
@@ -300,7 +300,7 @@ public class GameTests : Level
 	}
 
 	[Fact]
-	public void Job22_GUIPrefabTrigger_PlacesACopyBesideParent()
+	public void GUIPrefabTrigger_PlacesACopyBesideParent()
 	{
 		GameObject hud = new GameObject("hud");
 		GameObject parent = new GameObject("anchor");
@@ -320,7 +320,7 @@ public class GameTests : Level
 	}
 
 	[Fact]
-	public void Job26_MethodTrigger_CallsTheNamedMethod()
+	public void MethodTrigger_CallsTheNamedMethod()
 	{
 		OpenLink link = new GameObject("link").AddComponent<OpenLink>();
 		link.link = "http://localhost/hogworld";
@@ -336,7 +336,7 @@ public class GameTests : Level
 	}
 
 	[Fact]
-	public void Job43_Orientation_FollowsLandscapeDevice_AndOpenLink()
+	public void Orientation_FollowsLandscapeDevice_AndOpenLink()
 	{
 		Input.SetDeviceOrientation(DeviceOrientation.LandscapeRight);
 		new GameObject("orientation").AddComponent<OrientationManager>();

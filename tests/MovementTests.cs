@@ -99,7 +99,7 @@ public class MovementTests : Level
 	}
 
 	[Fact]
-	public void Job09_Walk_AStripOrTheAxisWalksGnartToThatEnd()
+	public void Walk_AStripOrTheAxisWalksGnartToThatEnd()
 	{
 		GnartController g = Gnart(0.5f);
 		Hold(1000f);
@@ -121,7 +121,7 @@ public class MovementTests : Level
 	}
 
 	[Fact]
-	public void Job10_CameraDrag_MovesTheCameraAheadWaitsAndReturns()
+	public void CameraDrag_MovesTheCameraAheadWaitsAndReturns()
 	{
 		GnartController g = Gnart(0.5f);
 		Transform cam = Camera.main.transform;
@@ -161,7 +161,7 @@ public class MovementTests : Level
 	}
 
 	[Fact]
-	public void Job10_CameraDrag_StaysOnThePathAndKeepsTheFirstDirection()
+	public void CameraDrag_StaysOnThePathAndKeepsTheFirstDirection()
 	{
 		Gnart(0.99f);
 		Transform cam = Camera.main.transform;
@@ -176,7 +176,7 @@ public class MovementTests : Level
 	}
 
 	[Fact]
-	public void Job12_Waypoints_EveryTwoUnitsAndTheClosestSendsGnart()
+	public void Waypoints_EveryTwoUnitsAndTheClosestSendsGnart()
 	{
 		GnartController g = Gnart(0f);
 		GameObject prefab = Engine.Prefab("Waypoint");
@@ -198,7 +198,7 @@ public class MovementTests : Level
 	}
 
 	[Fact]
-	public void Job13_Gnart_RunsToTheTargetWalksAndIsPutInPlace()
+	public void Gnart_RunsToTheTargetWalksAndIsPutInPlace()
 	{
 		GnartController g = Gnart(0f);
 		Animation a = g.characterAnimation;
@@ -232,7 +232,7 @@ public class MovementTests : Level
 	}
 
 	[Fact]
-	public void Job13_Gnart_StepsWithTheVolumesSoundAndStopsBeforeAnObstacle()
+	public void Gnart_StepsWithTheVolumesSoundAndStopsBeforeAnObstacle()
 	{
 		GnartController g = Gnart(0f);
 		GameObject volume = Make("Gravel");
@@ -258,7 +258,7 @@ public class MovementTests : Level
 	}
 
 	[Fact]
-	public void Job13_Gnart_IdleOverlaysPlayUnlessHeTalks()
+	public void Gnart_IdleOverlaysPlayUnlessHeTalks()
 	{
 		Random.seed = 3;
 		GnartController g = Gnart(0f);
@@ -282,7 +282,7 @@ public class MovementTests : Level
 	}
 
 	[Fact]
-	public void Job14_CameraPath_FollowsGnartWithThePathsRotations()
+	public void CameraPath_FollowsGnartWithThePathsRotations()
 	{
 		GnartController g = Gnart(0.5f);
 		Transform cam = Camera.main.transform;
@@ -308,7 +308,7 @@ public class MovementTests : Level
 	}
 
 	[Fact]
-	public void Job15_StopPlayer_GnartStopsInATrigger()
+	public void StopPlayer_GnartStopsInATrigger()
 	{
 		GnartController g = Gnart(0f);
 		GnartTrigger t = Trigger<GnartTrigger>(V(3, 0, 0));
@@ -324,7 +324,7 @@ public class MovementTests : Level
 	}
 
 	[Fact]
-	public void Job23_GnartTrigger_WalkRunLookUpLookDown()
+	public void GnartTrigger_WalkRunLookUpLookDown()
 	{
 		GnartController g = Gnart(0f);
 		string[] clips = { "walking", "running", "lookUp", "lookDown" };
@@ -347,7 +347,7 @@ public class MovementTests : Level
 	}
 
 	[Fact]
-	public void Job25_LightTrigger_TweensIntensityAndColourThenRearms()
+	public void LightTrigger_TweensIntensityAndColourThenRearms()
 	{
 		Light light = Place(Make("Lamp")).AddComponent<Light>();
 		LightTrigger t = Trigger<LightTrigger>(V(0, 0, 0));
@@ -370,7 +370,7 @@ public class MovementTests : Level
 	}
 
 	[Fact]
-	public void Job27_MiniCutScene_PausesInputAndStopsGnart()
+	public void MiniCutScene_PausesInputAndStopsGnart()
 	{
 		GnartController g = Gnart(0f);
 		MiniCutSceneTrigger t = Trigger<MiniCutSceneTrigger>(V(0, -10, 0));
@@ -401,7 +401,7 @@ public class MovementTests : Level
 	}
 
 	[Fact]
-	public void Job29_PathTrigger_TravelsItsPathsAndFiresItsTriggers()
+	public void PathTrigger_TravelsItsPathsAndFiresItsTriggers()
 	{
 		Path("P1", V(0, 0, 0), V(4, 0, 0));
 		Path("P2", V(4, 0, 0), V(4, 0, 4));
@@ -425,7 +425,7 @@ public class MovementTests : Level
 	}
 
 	[Fact]
-	public void Job29_PathTrigger_PausesALoopingPathAfterEachCycleUntilTapped()
+	public void PathTrigger_PausesALoopingPathAfterEachCycleUntilTapped()
 	{
 		Path("Lift", V(0, 0, 0), V(0, 4, 0));
 		GameObject platform = Place(Make("Platform"));
@@ -460,7 +460,7 @@ public class MovementTests : Level
 	}
 
 	[Fact]
-	public void Job44_Milly_WandersThenGoesToStartAndWaitsAfterTalking()
+	public void Milly_WandersThenGoesToStartAndWaitsAfterTalking()
 	{
 		Path("MillyPath", V(0, 0, 0), V(4, 0, 0));
 		GameObject go = Make("Milly");
@@ -496,7 +496,7 @@ public class MovementTests : Level
 	}
 
 	[Fact]
-	public void Job45_MrLump_WalksToANodeAndPlaysARandomClip()
+	public void MrLump_WalksToANodeAndPlaysARandomClip()
 	{
 		GameObject go = Make("MrLump");
 		MrLump m = go.AddComponent<MrLump>();
@@ -519,7 +519,7 @@ public class MovementTests : Level
 	}
 
 	[Fact]
-	public void Job46_OldPigMan_WalksTalksOpensTheGateAndMovesGnart()
+	public void OldPigMan_WalksTalksOpensTheGateAndMovesGnart()
 	{
 		GnartController g = Gnart(0f);
 		Path("PigPath", V(0, 0, 5), V(4, 0, 5), V(4, 0, 9), V(0, 0, 9), V(0, 0, 5));
@@ -559,7 +559,7 @@ public class MovementTests : Level
 	}
 
 	[Fact]
-	public void Job47_Flagger_PausesAndResumesHisTween()
+	public void Flagger_PausesAndResumesHisTween()
 	{
 		Path("FlagPath", V(0, 0, 0), V(4, 0, 0));
 		GameObject go = Make("Flagger");
@@ -583,7 +583,7 @@ public class MovementTests : Level
 	}
 
 	[Fact]
-	public void Job60_CameraEditor_PutsCameraAndTargetOnTheirPaths()
+	public void CameraEditor_PutsCameraAndTargetOnTheirPaths()
 	{
 		Paths();
 		GameObject target = At("Target", V(0, 0, 0));
@@ -600,7 +600,7 @@ public class MovementTests : Level
 	}
 
 	[Fact]
-	public void Job57_CartTrack_AddMeshChainsASegmentWithItsMeshesAndPlanks()
+	public void CartTrack_AddMeshChainsASegmentWithItsMeshesAndPlanks()
 	{
 		Path("hey", V(0, 0, 0), V(5, -1, 0), V(10, 0, 0));
 		GameObject track = Make("Track");

@@ -163,7 +163,7 @@ public class ScreenTests : Level
 	}
 
 	[Fact]
-	public void Job11_Pause_MenuKeyPausesAndResumesEscapeQuits()
+	public void Pause_MenuKeyPausesAndResumesEscapeQuits()
 	{
 		Gui();
 		SceneManager scene = GameManager.Instance.GetObject<SceneManager>();
@@ -189,7 +189,7 @@ public class ScreenTests : Level
 	}
 
 	[Fact]
-	public void Job19_CloseUp_ShowsPanelsUntilATapOrJump()
+	public void CloseUp_ShowsPanelsUntilATapOrJump()
 	{
 		Gui();
 		CloseUpTrigger look;
@@ -209,7 +209,7 @@ public class ScreenTests : Level
 	}
 
 	[Fact]
-	public void Job20_Cutscene_FadesPlaysRestoresAndFiresEndTriggers()
+	public void Cutscene_FadesPlaysRestoresAndFiresEndTriggers()
 	{
 		Gui();
 		GameObject cam = new GameObject("main");
@@ -248,7 +248,7 @@ public class ScreenTests : Level
 	}
 
 	[Fact]
-	public void Job24_Inventory_CountsSavesRemovesAndShows()
+	public void Inventory_CountsSavesRemovesAndShows()
 	{
 		PlayerPrefs.SetInt("plumpet", 2);
 		Inventory();
@@ -283,7 +283,7 @@ public class ScreenTests : Level
 	}
 
 	[Fact]
-	public void Job30_Dialog_PagesThroughTheSectionAndCloses()
+	public void Dialog_PagesThroughTheSectionAndCloses()
 	{
 		string dir = Path.Combine(Path.GetTempPath(), "screen-tests");
 		Directory.CreateDirectory(dir + "/Audio/Voice/EN/gnart");
@@ -330,7 +330,7 @@ public class ScreenTests : Level
 	}
 
 	[Fact]
-	public void Job30_Dialog_AutoBoxPagesOnTimerInNorwegianAndClosesTheCloseUp()
+	public void Dialog_AutoBoxPagesOnTimerInNorwegianAndClosesTheCloseUp()
 	{
 		GameManager.Instance.language = "NO";
 		Dialog();
@@ -370,7 +370,7 @@ public class ScreenTests : Level
 	}
 
 	[Fact]
-	public void Job36_MainMenu_OptionsAfterTheDismissThenStart()
+	public void MainMenu_OptionsAfterTheDismissThenStart()
 	{
 		PlayerPrefs.SetInt("plumpet", 3);
 		Gui();
@@ -407,7 +407,7 @@ public class ScreenTests : Level
 	}
 
 	[Fact]
-	public void Job37_GUIManager_PagesArrowsSettingsAndSceneSelection()
+	public void GUIManager_PagesArrowsSettingsAndSceneSelection()
 	{
 		Gui();
 		UIButton left = gui.left, right = gui.right;
@@ -441,7 +441,7 @@ public class ScreenTests : Level
 	}
 
 	[Fact]
-	public void Job38_SettingsToggles_ShowApplyAndSaveTheFlags()
+	public void SettingsToggles_ShowApplyAndSaveTheFlags()
 	{
 		PlayerPrefs.SetInt("voice", 0);
 		Gui();
@@ -463,7 +463,7 @@ public class ScreenTests : Level
 	}
 
 	[Fact]
-	public void Job39_GUIOverlay_PausesInputThenClosesAndGoes()
+	public void GUIOverlay_PausesInputThenClosesAndGoes()
 	{
 		Gui();
 		GameObject go = Make("overlay");
@@ -487,7 +487,7 @@ public class ScreenTests : Level
 	}
 
 	[Fact]
-	public void Job40_FadeCredits_FadesInHoldsAndFadesOut()
+	public void FadeCredits_FadesInHoldsAndFadesOut()
 	{
 		GameObject go = Make("credits");
 		FadeCredits credits = go.AddComponent<FadeCredits>();
@@ -510,7 +510,7 @@ public class ScreenTests : Level
 	}
 
 	[Fact]
-	public void Job48_CutsceneLists_PlayStopAndAfterScenes()
+	public void CutsceneLists_PlayStopAndAfterScenes()
 	{
 		GameObject bird = Make("bird");
 		bird.AddComponent<Animation>().AddClip(new AnimationClip("idle", 1f));
@@ -554,7 +554,7 @@ public class ScreenTests : Level
 	}
 
 	[Fact]
-	public void Job49_TextureScroll_StartsOnEntryAndWhenTheCutsceneEnds()
+	public void TextureScroll_StartsOnEntryAndWhenTheCutsceneEnds()
 	{
 		TextureAnimator well = new GameObject("water").AddComponent<TextureAnimator>();
 		TextureAnimator cave = new GameObject("cave").AddComponent<TextureAnimator>();

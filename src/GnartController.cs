@@ -273,7 +273,7 @@ public class GnartController : MonoBehaviour
 		targetPercentage = Percentage;
 		// The direction comes from the current position, so the same call can move the character
 		// either way.
-		forward = percentage < targetPercentage ? true : false;
+		forward = percentage < targetPercentage;
 		StartMoving();
 		PlayFootsteps();
 	}

@@ -223,11 +223,11 @@ public class TextBox : MonoBehaviour {
 			
 			// Gnart speaks from the left, the narrator is centred with no icon, and every other
 			// speaker is on the right.
-			if(characterName.ToLower() == "Gnart".ToLower())
+			if(characterName.ToLower() == "gnart")
 			{
 				SetDirection(Direction.Left);
 			}
-			else if(characterName.ToLower() == "Narrator".ToLower())
+			else if(characterName.ToLower() == "narrator")
 			{
 				SetDirection(Direction.Center);
 			}
